@@ -1,0 +1,22 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Barrier : MonoBehaviour {
+	
+	public Transform		myT;
+	
+
+	public void OnCollisionEnter(Collision collision){
+		if (collision.transform.CompareTag("playerShard")){
+			// Each shard hit reduces the y scale by 0.1. Once the scale is 0.2 or less, the next
+			// hit destroys the barrier.
+			if (myT.localScale.y > 0.2f)  {
+				float	thisHeight = myT.localScale.y -0.1f ;
+				Vector3 dab = myT.localScale ;
+				dab.y =  thisHeight ;
+				myT.localScale = dab ;
+			} else Destroy(gameObject) ;
+			
+		}
+	}
+}

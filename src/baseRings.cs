@@ -1,0 +1,76 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Each ring rises 7 units above its starting height while its Y scale shrinks, then snaps back to
+/// start and full scale, so it repeats as a loop.
+/// </summary>
+[Serializable]
+public class baseRings : MonoBehaviour
+{
+	private float pos;
+
+	private Transform myT;
+
+	public baseRings()
+	{
+		pos = 0f;
+	}
+
+	public virtual void Start()
+	{
+		myT = transform;
+		// The starting height is captured once and is the reference for both the rise limit and
+		// the reset.
+		pos = myT.position.y;
+		float y = 6.4122f;
+		Vector3 localScale = myT.localScale;
+		localScale.y = y;
+		myT.localScale = localScale;
+	}
+
+	public virtual void Update()
+	{
+		if (myT.position.y < pos + 7f)
+		{
+			float y = myT.position.y + Time.deltaTime * 2;
+			Vector3 position = myT.position;
+			position.y = y;
+			myT.position = position;
+			// Scale falls at the rate the ring rises. From 6.4122 it reaches zero after about 3.2
+			// seconds, before the 3.5-second climb ends, so it is clamped at zero instead of going
+			// negative.
+			if (myT.localScale.y > 0f)
+			{
+				float y2 = myT.localScale.y - Time.deltaTime * 2;
+				Vector3 localScale = myT.localScale;
+				localScale.y = y2;
+				myT.localScale = localScale;
+			}
+			else
+			{
+				float y3 = 0f;
+				Vector3 localScale2 = myT.localScale;
+				localScale2.y = y3;
+				myT.localScale = localScale2;
+			}
+		}
+		else
+		{
+			// Reset when the ring is 7 or more units above its start. Start height and scale are
+			// both restored.
+			float y4 = pos;
+			Vector3 position2 = myT.position;
+			position2.y = y4;
+			myT.position = position2;
+			float y5 = 6.4122f;
+			Vector3 localScale3 = myT.localScale;
+			localScale3.y = y5;
+			myT.localScale = localScale3;
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}
