@@ -1613,6 +1613,8 @@ public class MenuGUI : MonoBehaviour {
 		saveStr += GameManager.uname + "|";
 		saveStr += GameManager.opt_gameMode + "|";
 		saveStr += GameManager.playerLives + "|";
+		saveStr += Application.platform + "|";
+		saveStr += (Application.platform == RuntimePlatform.WindowsPlayer ? "Windows" : "Mac") + "|";
 		saveStr += GameManager.opt_gameDifficulty + "|";
 
 		saveStr += GameManager.playerScore + "|";

@@ -25,7 +25,7 @@ public class SetupHS : MonoBehaviour
 		object result;
 		if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
 		{
-			output = Shell.Cmd("ifconfig", "en0 ether");
+			output = HSQuery.shell("ifconfig", "en0 ether");
 			lines = (UnityScript.Lang.Array)(System.Array)output.ToString().Split(new char[1] { '\n' });
 			for (int i = 0; i < lines.length; i = checked(i + 1))
 			{

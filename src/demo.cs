@@ -72,7 +72,7 @@ public class demo : MonoBehaviour {
 				yield return null;
 			}
 			
-			Application.LoadLevel("_title") ;
+			Application.LoadLevel("_Title") ;
 		} else if (dir == "REGISTER") {
 			fader = 0.0f;
 			while (fader < 1) {

@@ -2,7 +2,6 @@ using Boo.Lang;
 using Boo.Lang.Runtime;
 using System;
 using System.Collections;
-using System.ComponentModel;
 using UnityEngine;
 using UnityScript.Lang;
 
