@@ -7,8 +7,7 @@ using UnityEngine;
 // along x = 0 (a mine lies on the way at z 30); enemy tanks start at (-60, 40) and (60, 100) and patrol the
 // waypoints beside the road, a tower stands at (-30, -20), a laser at (30, 80), a barrel at (8, -90);
 // beside the pads are an elevator (-25, -200) and a barrier (25, -200). The campaign's exit is at z 170.
-public static class Levels
-{
+public static class Levels {
 	// Layers: 0 Default (obstacles), 2 Ignore Raycast (triggers), then the level's own.
 	const int Triggers = 2, Ground = 8, Waypoints = 9, Player = 10, Enemies = 11, Shots = 12;
 	// What blocks or receives an enemy's line of fire.
@@ -18,8 +17,7 @@ public static class Levels
 	static Rigidbody playerShell, playerRocket, enemyShell, plasma;
 	static Transform package, ammo, rockets, bomb;
 
-	public static void Register()
-	{
+	public static void Register() {
 		explosions = new GameObject[13];
 		for (int i = 0; i < explosions.Length; i++)
 			explosions[i] = Host.Prefab("Explosion" + i, g => {
@@ -32,7 +30,7 @@ public static class Levels
 		enemyShell = Host.Prefab("EnemyShell", g => Shell(g, "enemyShot", 1f, 0.5f, true)).rigidbody;
 		plasma = Host.Prefab("Plasma", g => {
 			Shell(g, "enemyShot", 10f, 0.7f, true);
-			g.AddComponent<ParticleEmitter>().emit = true;
+			g.AddComponent<ParticleEmitter>();
 			g.AddComponent<plasmaCollider>();
 		}).rigidbody;
 		playerRocket = Host.Prefab("PlayerRocket", g => {
@@ -74,8 +72,7 @@ public static class Levels
 	}
 
 	// kind: 0 grass, 1 ice (snow), 2 desert, 3 campaign (exit named for the next level: "02".."05", "Finished").
-	static void Build(int kind, string exitName)
-	{
+	static void Build(int kind, string exitName) {
 		// Created before _GameLogic, whose Awake hides it.
 		GameObject messageBox = Obj("messageBox", null, 0.5f, 0.5f, 0);
 		messageBox.AddComponent<GUITexture>().texture = Tex("message_back");
@@ -122,7 +119,6 @@ public static class Levels
 		l.packageFlag = package;
 		l.pickupAmmo = ammo;
 		l.pickupRockets = rockets;
-		l.backUI = gui.backUI;
 		l.wpLayerMask = 1 << Waypoints;
 		l.myLayerMask = Sight;
 		l.mainLight = Obj("sun", null, 0, 100, 0).AddComponent<Light>();
@@ -147,7 +143,7 @@ public static class Levels
 		Box(barrier, new Vector3(0, 0.5f, 0), Vector3.one, false);
 		barrier.transform.localScale = new Vector3(10, 4, 1);
 		barrier.AddComponent<Barrier>().myT = barrier.transform;
-		Tower(Obj("tower", null, -30, 0, -20, "enemy", Enemies));
+		Tower(Obj("tower", null, -30, 4.5f, -20, "enemy", Enemies));
 		Laser(Obj("laser", null, 30, 0, 80, "enemy", Enemies));
 		foreach (Vector3 p in new[] { new Vector3(-80, 0, -40), new Vector3(-80, 0, 80), new Vector3(-30, 0, 140), new Vector3(40, 0, -20),
 				new Vector3(80, 0, 60), new Vector3(40, 0, 140), new Vector3(-40, 0, 40), new Vector3(60, 0, 0) })
@@ -163,8 +159,7 @@ public static class Levels
 		}
 	}
 
-	static void PlayerTank(GameObject g, float fireRate, float armour, bool fans)
-	{
+	static void PlayerTank(GameObject g, float fireRate, float armour, bool fans) {
 		g.tag = "player";
 		g.layer = Player;
 		Rigidbody rb = Body(g, 8f, true);
@@ -209,8 +204,7 @@ public static class Levels
 
 	// The enemy's root stays at y 0 (GameLogic pins it there), so its body rises from the root and is tall
 	// enough for the rockets, which aim 4 above a target's root.
-	static void EnemyTank(GameObject g, string name, float speed, int health, bool bombs, Rigidbody shot)
-	{
+	static void EnemyTank(GameObject g, string name, float speed, int health, bool bombs, Rigidbody shot) {
 		g.tag = "enemyTank";
 		g.layer = Enemies;
 		EnemyTankLogic e = g.AddComponent<EnemyTankLogic>();
@@ -234,25 +228,20 @@ public static class Levels
 	}
 
 	// Towers and lasers: a kinematic body, so their range trigger (a child on the Ignore Raycast layer)
-	// reports to the script on the root.
-	static void Tower(GameObject g)
-	{
+	// reports to the script on the root. A tower's root is 4.5 above the ground: its ammo drops 3.2 below it.
+	static void Tower(GameObject g) {
 		Body(g, 100f, false).isKinematic = true;
 		g.AddComponent<Renderer>();
 		EnemyTowerLogic t = g.AddComponent<EnemyTowerLogic>();
-		t.myCollider = Box(g, new Vector3(0, 4, 0), new Vector3(4, 8, 4), false);
-		t.myMesh = g.renderer;
+		t.myCollider = Box(g, new Vector3(0, -0.5f, 0), new Vector3(4, 8, 4), false);
 		Sphere(Obj("range", g, 0, 0, 0, null, Triggers), 80f, true);
 		t.myProjectile = enemyShell;
-		t.myLayerMask = Sight;
-		t.myIcon = Obj("icon", g, 0, 10, 0);
-		t.myTurret = Obj("turret", g, 0, 7, 0).transform;
+		t.myTurret = Obj("turret", g, 0, 2.5f, 0).transform;
 		t.myShoot = Obj("shoot", t.myTurret.gameObject, 0, 0, 2.5f).transform;
-		t.mySmoke = Emitter(Obj("smoke", g, 0, 8, 0));
+		t.mySmoke = Emitter(Obj("smoke", g, 0, 4, 0));
 	}
 
-	static void Laser(GameObject g)
-	{
+	static void Laser(GameObject g) {
 		Body(g, 100f, false).isKinematic = true;
 		Box(g, new Vector3(0, 2, 0), new Vector3(3, 4, 3), false);
 		Sphere(Obj("range", g, 0, 0, 0, null, Triggers), 80f, true);
@@ -263,8 +252,7 @@ public static class Levels
 		l.myAudio.clip = Clip("laser");
 	}
 
-	static void Shell(GameObject g, string tag, float mass, float radius, bool enemy)
-	{
+	static void Shell(GameObject g, string tag, float mass, float radius, bool enemy) {
 		g.tag = tag;
 		g.layer = Shots;
 		Body(g, mass, false);
@@ -274,8 +262,7 @@ public static class Levels
 		p.myCollider = Sphere(g, radius, enemy); // enemy shells start as triggers (projectileAI.Start)
 	}
 
-	static void Pad(GameObject g)
-	{
+	static void Pad(GameObject g) {
 		g.tag = "Respawn";
 		g.layer = Triggers;
 		Box(g, new Vector3(0, 2, 0), new Vector3(10, 4, 10), true);
@@ -285,16 +272,14 @@ public static class Levels
 		Obj("ring", g, 0, 0, 0).AddComponent<baseRings>();
 	}
 
-	static void Package(GameObject g)
-	{
+	static void Package(GameObject g) {
 		g.tag = "Package";
 		g.layer = Triggers;
 		Sphere(g, 2f, true);
 		g.AddComponent<spriteMaker>().uvLocation = new Vector4(0, 0, 64, 64);
 	}
 
-	static void Pickup(GameObject g, string tag)
-	{
+	static void Pickup(GameObject g, string tag) {
 		g.tag = tag;
 		g.layer = Triggers;
 		Box(g, Vector3.zero, new Vector3(3, 3, 3), true);
@@ -303,8 +288,7 @@ public static class Levels
 
 	// A bomb starts as a trigger and is made solid by ignoreMe when an enemy drops it; a mine in the
 	// scene is solid, so it can be shot as well as driven into.
-	static void Mine(GameObject g, bool trigger)
-	{
+	static void Mine(GameObject g, bool trigger) {
 		g.tag = "enemyMine";
 		g.layer = Enemies;
 		proximityMine m = g.AddComponent<proximityMine>();
@@ -312,8 +296,7 @@ public static class Levels
 		m.myCollider = Box(g, Vector3.zero, new Vector3(2, 3, 2), trigger);
 	}
 
-	static GameObject Obj(string name, GameObject parent, float x, float y, float z, string tag = null, int layer = -1)
-	{
+	static GameObject Obj(string name, GameObject parent, float x, float y, float z, string tag = null, int layer = -1) {
 		GameObject g = new GameObject(name);
 		if (parent != null) g.transform.parent = parent.transform;
 		g.transform.localPosition = new Vector3(x, y, z);
@@ -322,16 +305,14 @@ public static class Levels
 		return g;
 	}
 
-	static Rigidbody Body(GameObject g, float mass, bool gravity)
-	{
+	static Rigidbody Body(GameObject g, float mass, bool gravity) {
 		Rigidbody rb = g.AddComponent<Rigidbody>();
 		rb.mass = mass;
 		rb.useGravity = gravity;
 		return rb;
 	}
 
-	static BoxCollider Box(GameObject g, Vector3 center, Vector3 size, bool trigger)
-	{
+	static BoxCollider Box(GameObject g, Vector3 center, Vector3 size, bool trigger) {
 		BoxCollider c = g.AddComponent<BoxCollider>();
 		c.center = center;
 		c.size = size;
@@ -339,8 +320,7 @@ public static class Levels
 		return c;
 	}
 
-	static SphereCollider Sphere(GameObject g, float radius, bool trigger)
-	{
+	static SphereCollider Sphere(GameObject g, float radius, bool trigger) {
 		SphereCollider c = g.AddComponent<SphereCollider>();
 		c.radius = radius;
 		c.isTrigger = trigger;
@@ -349,22 +329,19 @@ public static class Levels
 
 	static ParticleEmitter Emitter(GameObject g) { return g.AddComponent<ParticleEmitter>(); }
 
-	static Texture2D Tex(string name)
-	{
+	static Texture2D Tex(string name) {
 		Texture2D t = new Texture2D(4, 4);
 		t.name = name;
 		return t;
 	}
 
-	static Texture2D[] Texs(string name, int n)
-	{
+	static Texture2D[] Texs(string name, int n) {
 		Texture2D[] a = new Texture2D[n];
 		for (int i = 0; i < n; i++) a[i] = Tex(name + i);
 		return a;
 	}
 
-	static AudioClip Clip(string name)
-	{
+	static AudioClip Clip(string name) {
 		AudioClip c = new AudioClip();
 		c.name = name;
 		return c;

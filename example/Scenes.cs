@@ -20,8 +20,8 @@ public static class Scenes {
 
 	static GameObject Obj(string name, Vector3 position, Transform parent = null) {
 		var go = new GameObject(name);
-		go.transform.position = position;
 		if (parent) go.transform.parent = parent;
+		go.transform.position = position;
 		return go;
 	}
 
@@ -100,12 +100,12 @@ public static class Scenes {
 		logic.backplane = Obj("Backplane", new Vector3(0, 0, 10));
 
 		var pivot = Obj("TankPivot", new Vector3(2.839f, 0, 0));
-		pivot.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 		logic.tanksPivot = pivot.transform;
 		gui.tankAnim = pivot.AddComponent<Animation>();
 		string[] tanks = { "Striker", "Scorpion", "Leopard", "X10" };
 		logic.tanksMenu = new GameObject[tanks.Length];
 		for (int i = 0; i < tanks.Length; i++) logic.tanksMenu[i] = Obj("menu_" + tanks[i], pivot.transform.position, pivot.transform);
+		pivot.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 
 		// Two waypoints a side, 16 apart on z, so one is always at least 6 away from the tank.
 		logic.wpLeft = new Transform[2];

@@ -280,6 +280,7 @@ public class GameLogic : MonoBehaviour
 			GameManager.playerHits = 0f;
 			GameManager.playerHealth = 100;
 			GameManager.playerScore = 0;
+			GameManager.gameTime = 0f;
 			GameManager.killsTanks = 0;
 			GameManager.killsTowers = 0;
 			GameManager.killsMines = 0;

@@ -9,11 +9,6 @@ using Xunit;
 // the engine stand-in with a first scene that holds only a GameManager.
 public class GameRulesTests
 {
-	static GameRulesTests()
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "gamerules-" + Environment.ProcessId + ".prefs"));
-	}
-
 	// Empties everything, lets the test store prefs, then loads a first scene with a GameManager.
 	static GameManager Boot(Action prefs = null)
 	{
@@ -25,6 +20,7 @@ public class GameRulesTests
 			GameObject go = new GameObject("GameManager");
 			gm = go.AddComponent<GameManager>();
 			gm.music = go.AddComponent<AudioSource>();
+			gm.music.clip = new AudioClip { name = "music" };
 		});
 		Host.RegisterScene("_Demo", () => { });
 		Host.RegisterScene("_Title", () => { });

@@ -306,7 +306,7 @@ namespace UnityEngine
 			Engine.SendMessage(gos, message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = -1)
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = ~(1 << 2))
 		{
 			hitInfo = default;
 			Vector3 dir = direction.normalized;
@@ -325,7 +325,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = -1)
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = ~(1 << 2))
 		{
 			Vector3 d = end - start;
 			return Raycast(start, d, out hitInfo, d.magnitude, layerMask);
