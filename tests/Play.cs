@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -13,13 +16,21 @@ static class Play
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "tank-tests-" + Environment.ProcessId + ".prefs"));
 		NoServer();
+		statics = new[] { typeof(GameManager), typeof(GamepadController) }
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToArray();
 	}
+
+	// The game's statics as the program starts them, put back at each Start: a start is a new run of the program.
+	static (FieldInfo field, object value)[] statics;
+	static object Copy(object v) => v is Array a ? a.Clone() : v is Dictionary<string, int> d ? new Dictionary<string, int>(d) : v;
 
 	public static void NoServer() => Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
 
 	// Starts the game from its first scene; fresh: with no stored settings.
 	public static void Start(bool fresh = true)
 	{
+		foreach (var (f, v) in statics) f.SetValue(null, Copy(v));
 		if (fresh) Host.Reset(clearPrefs: true);
 		Scenes.Start();
 		Host.Run(1);
@@ -28,7 +39,7 @@ static class Play
 	// Presses the button, then lets the game run.
 	public static void Click(string text, float seconds = 1)
 	{
-		Assert.True(Host.Click(text), "no button: " + text + "\n" + Host.Show());
+		if (!Host.Click(text)) Assert.Fail("no button: " + text + "\n" + Host.Show());
 		Host.Run(seconds);
 	}
 

@@ -371,7 +371,7 @@ namespace UnityEngine
 				tmax = Math.Min(tmax, t2);
 			}
 			t = tmin;
-			return tmin <= tmax && tmin >= 0;
+			return tmin <= tmax && tmin >= -1e-4f; // an origin on the surface (to rounding) hits it
 		}
 	}
 }
