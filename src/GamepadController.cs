@@ -12,6 +12,8 @@ public static class GamepadController {
 	static bool leftOn = false;
 	static bool rightOn = false;
 	
+	static HashSet<string> held = new HashSet<string>();
+	
 	static Dictionary<string, int> buttons = new Dictionary<string, int> {
 		{"FB", 0},
 		{"FR", 1},
@@ -48,8 +50,13 @@ public static class GamepadController {
 		return Input.GetKey(Key(name));
 	}
 	
+	// A press is reported once, to the first caller that asks after it (the pause page must not read
+	// the same press that opened it as Continue).
 	public static bool StateButtonDown (string name) {
-		return Input.GetKeyDown(Key(name));
+		bool down = Input.GetKey(Key(name));
+		bool was = held.Contains(name);
+		if (down) held.Add(name); else held.Remove(name);
+		return down && !was;
 	}
 	
 	static KeyCode Key (string name) {

@@ -622,6 +622,7 @@ public class MenuGUI : MonoBehaviour {
 				mLogic.showTanks();
 				
 				if(GameManager.demo){
+					GameManager.showTrophy = false;
 					Application.LoadLevel("_Demo");
 				}else{
 					StartCoroutine(slideDown());
@@ -1749,7 +1750,6 @@ public class MenuGUI : MonoBehaviour {
 		var savesS = GameManager.savedScores.Split("\n"[0]);
 		
 		if(savesS.Length > 0){
-			GameManager.savedScores = String.Empty;
 		
 			scoreSaveStatus = "checking for internet connection, please wait...";
 			
@@ -1764,6 +1764,7 @@ public class MenuGUI : MonoBehaviour {
 			if(checkInternet.isDone){
 
 				if(checkInternet.data == "yes"){
+					GameManager.savedScores = String.Empty;
 				
 					var url = "http://games.example/tankz/post_score_desktop_10.asp";
 									

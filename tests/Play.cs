@@ -23,7 +23,7 @@ static class Play
 
 	// The game's statics as the program starts them, put back at each Start: a start is a new run of the program.
 	static (FieldInfo field, object value)[] statics;
-	static object Copy(object v) => v is Array a ? a.Clone() : v is Dictionary<string, int> d ? new Dictionary<string, int>(d) : v;
+	static object Copy(object v) => v is Array a ? a.Clone() : v is Dictionary<string, int> d ? new Dictionary<string, int>(d) : v is HashSet<string> h ? new HashSet<string>(h) : v;
 
 	public static void NoServer() => Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
 
