@@ -161,9 +161,9 @@ public class EnemyTankLogic : MonoBehaviour {
 			// there is a valid waypoint in the radius so that's all we need (cheaper)
 			tempHuntWP = null;
 			
-			int locCount = locations.Count - 1;
-			// The integer overload of Random.Range excludes its upper bound, so the last location
-			// is never picked, and with one location the index is always 0.
+			int locCount = locations.Count;
+			// The integer overload of Random.Range excludes its upper bound, so every location
+			// can be picked.
 			int rand = Random.Range(0, locCount);
 			wpLoc tempLoc = (wpLoc)locations[rand];
 			

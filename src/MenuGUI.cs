@@ -1985,6 +1985,7 @@ public class MenuGUI : MonoBehaviour {
 		var nTimer = 0.0f;
 		var url = "http://games.example/tankz/clear_desktop_scores_10.asp";
 		var post = new WWWForm();
+		post.AddField("userid",GameManager.userid);
 		var www = new WWW(url,post);
 		
 		while(!www.isDone && nTimer < 10.00){

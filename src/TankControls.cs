@@ -276,7 +276,7 @@ public class TankControls : MonoBehaviour{
 			myRB.velocity=Vector3.zero;
 			GameObject [] spawnPointsNoAlpha = GameObject.FindGameObjectsWithTag("Respawn");
 			if (spawnPointsNoAlpha.Length>0){
-				var rndSpawn=Random.Range(0,spawnPointsNoAlpha.Length-1);
+				var rndSpawn=Random.Range(0,spawnPointsNoAlpha.Length);
 				Vector3 tempVector=spawnPointsNoAlpha[rndSpawn].transform.position;
 				Quaternion tempRot=spawnPointsNoAlpha[rndSpawn].transform.rotation;
 				// Spawns 3 units above the pad so the tank drops onto it rather than starting
@@ -328,7 +328,7 @@ public class TankControls : MonoBehaviour{
 			
 			GameObject [] spawnPointsNoAlpha = GameObject.FindGameObjectsWithTag("Respawn");
 			if (spawnPointsNoAlpha.Length>0){
-				var rndSpawn=Random.Range(0,spawnPointsNoAlpha.Length-1);
+				var rndSpawn=Random.Range(0,spawnPointsNoAlpha.Length);
 				Vector3 tempVector=spawnPointsNoAlpha[rndSpawn].transform.position;
 				Quaternion tempRot=spawnPointsNoAlpha[rndSpawn].transform.rotation;
 				tempVector.y=tempVector.y+3;

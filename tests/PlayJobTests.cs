@@ -12,7 +12,7 @@ public class PlayJobTests
 	{
 		Host.Reset(clearPrefs: true);
 		prefs?.Invoke();
-		UnityEngine.Random.seed = 1;
+		UnityEngine.Random.seed = 5;
 		lastHeading = 0;
 		Play.Start(fresh: false);
 		if (full) GameManager.demo = false;
@@ -146,6 +146,7 @@ public class PlayJobTests
 	{
 		Begin();
 		ToLevel(score: true);
+		var pads = new System.Collections.Generic.HashSet<float>();
 		for (int life = 3; life > 0; life--)
 		{
 			// Stands between the tower and the laser until the enemies take the life.
@@ -160,9 +161,11 @@ public class PlayJobTests
 			if (life == 3) Assert.Equal(taken, GameObject.FindGameObjectsWithTag("Package").Count(p => p.name == "Package(Clone)"));
 			Until(() => GameLogic.instance.myMainTankLogic.canDrive, 4);
 			Assert.True(Tank.position.z < -170, "back on a pad");
+			pads.Add(Tank.position.z);
 			Assert.Equal(100, GameManager.playerHealth);
 			Shows(life == 3 ? "texture: tanks2" : "texture: tanks0", $"label: {GameManager.playerScore:00000000}\n");
 		}
+		Assert.Equal(2, pads.Count); // both pads are picked
 		Assert.True(GameManager.gameOver);
 		Shows("texture: eog_normal_nolives");
 		Host.Run(3.1f);

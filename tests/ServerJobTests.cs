@@ -187,6 +187,12 @@ public class ServerJobTests : IDisposable
 		s = Play.Screen();
 		Assert.Contains("TANKS: 0", s);
 		Assert.Contains("GAMES PLAYED:  0", s);
+		Play.Click("back");
+		Play.Click("Global SCORES");
+		Play.Click("Time");
+		s = Play.Screen();
+		Assert.Contains("You dont have a score in this ladder", s);
+		Assert.Contains("  1 Bob ", s);
 	}
 
 	[Fact]

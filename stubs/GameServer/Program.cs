@@ -114,7 +114,7 @@ public static class GameServer
 		app.Map("/tankz/clear_desktop_scores_10.asp", (HttpRequest r) =>
 		{
 			string user = F(r, "userid");
-			lock (recs) recs.RemoveAll(x => user == null || x["userid"] == user);
+			lock (recs) recs.RemoveAll(x => user != null && x["userid"] == user);
 			return "ok";
 		});
 

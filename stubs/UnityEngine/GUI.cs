@@ -139,17 +139,22 @@ namespace UnityEngine
 			last = drawn;
 		}
 
+		internal static IEnumerable<GUITexture> Textures() => Engine.SceneObjects().Select(g => g.guiTexture).Where(t => t is not null && t.enabled);
+
+		// A GUITexture's screen rectangle: position as viewport coordinates plus pixelInset.
+		internal static Rect ScreenRect(GUITexture gt)
+		{
+			Vector3 p = gt.transform.position;
+			return new Rect(p.x * Screen.width + gt.pixelInset.x, p.y * Screen.height + gt.pixelInset.y, gt.pixelInset.width, gt.pixelInset.height);
+		}
+
 		// The GUITexture under the pointer (the nearest, by z) gets OnMouseEnter/OnMouseExit, and OnMouseDown
-		// when Mouse0 goes down over it. Its screen rectangle: position as viewport coordinates plus pixelInset.
+		// when Mouse0 goes down over it.
 		internal static void MouseEvents()
 		{
 			GUITexture over = null;
-			foreach (GUITexture gt in Engine.SceneObjects().Select(g => g.guiTexture).Where(t => t is not null && t.enabled))
-			{
-				Vector3 p = gt.transform.position;
-				var r = new Rect(p.x * Screen.width + gt.pixelInset.x, p.y * Screen.height + gt.pixelInset.y, gt.pixelInset.width, gt.pixelInset.height);
-				if (r.Contains(Input.mouse) && (over is null || p.z >= over.transform.position.z)) over = gt;
-			}
+			foreach (GUITexture gt in Textures())
+				if (ScreenRect(gt).Contains(Input.mouse) && (over is null || gt.transform.position.z >= over.transform.position.z)) over = gt;
 			if (!ReferenceEquals(hovered, over))
 			{
 				if (hovered) hovered.gameObject.SendMessage("OnMouseExit", null, SendMessageOptions.DontRequireReceiver);

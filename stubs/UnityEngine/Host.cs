@@ -124,6 +124,11 @@ namespace UnityEngine
 			}
 			foreach (GUIText t in Engine.SceneObjects().Select(g => g.guiText).Where(t => t is not null && t.enabled))
 				b.Append("text: ").Append(Line(t.text)).Append('\n');
+			foreach (GUITexture t in GUI.Textures())
+			{
+				Rect r = GUI.ScreenRect(t);
+				b.Append(string.Format(CultureInfo.InvariantCulture, "guitexture: {0} at {1} {2}\n", t.texture ? t.texture.name : "", r.x + r.width / 2, r.y + r.height / 2));
+			}
 			foreach (string s in sounds) b.Append("sound: ").Append(s).Append('\n');
 			foreach (string u in urls) b.Append("url: ").Append(u).Append('\n');
 			sounds.Clear();
