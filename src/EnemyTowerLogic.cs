@@ -61,8 +61,8 @@ public class EnemyTowerLogic : MonoBehaviour {
 		
 		myHealth -= amt;
 		
-		// Damage is still subtracted after death; amDead only keeps the score and spawn from
-		// happening twice.
+		// Damage is still subtracted after death; amDead keeps the score and spawn from happening
+		// twice and the detached smoke from starting again.
 		if (myHealth < 0 && !amDead) {
 			amDead = true;
 			GameManager.killsTowers += 1;
@@ -77,7 +77,7 @@ public class EnemyTowerLogic : MonoBehaviour {
 			mySmoke.emit = false;
 			
 			Destroy(gameObject);
-		} else if ((float)myHealth/(float)myStartHealth < 0.45f && !mySmoke.emit) mySmoke.emit = true;
+		} else if (!amDead && (float)myHealth/(float)myStartHealth < 0.45f && !mySmoke.emit) mySmoke.emit = true;
 	}
 	
 	//--------------------------------------------

@@ -461,16 +461,16 @@ public class GameLogic : MonoBehaviour
 			if ((bool)mapBack)
 			{
 				mapBack.SetActiveRecursively(true);
+				// The map camera rides with the player tank, 200 units above it and pitched 90
+				// degrees to look straight down.
+				Transform mapCam = mapBack.transform.Find("mapCam").transform;
+				mapCam.parent = myMainTank;
+				mapCam.localPosition = Vector3.zero;
+				mapCam.localEulerAngles = new Vector3(90, 0, 0);
+				Vector3 position = mapCam.localPosition;
+				position.y = 200;
+				mapCam.localPosition = position;
 			}
-			// The map camera rides with the player tank, 200 units above it and pitched 90 degrees
-			// to look straight down.
-			Transform mapCam = mapBack.transform.Find("mapCam").transform;
-			mapCam.parent = myMainTank;
-			mapCam.localPosition = Vector3.zero;
-			mapCam.localEulerAngles = new Vector3(90, 0, 0);
-			Vector3 position = mapCam.localPosition;
-			position.y = 200;
-			mapCam.localPosition = position;
 			if (GameManager.instance.canTwitter("start"))
 			{
 				string format = "Playing HyperTankz! Tank: {0}, {1} {2}, Mode: {3}, {4} ... Wish me luck! http://games.example/ht.aspx";
@@ -1085,9 +1085,8 @@ public class GameLogic : MonoBehaviour
 				}
 				// Keeps only yaw so the tank never gets pitch or roll from input.
 				euler.x = (euler.z = 0f);
-				// This tests the accumulated heading, not the turn rate, so superADrag applies
-				// only when heading is near 0.
-				if (Mathf.Abs(euler.y) > 0.01f)
+				// With no turn input superADrag brakes the turn.
+				if (Mathf.Abs(accelerator.y) > 0.01f)
 				{
 					if (myMainTankLogic.myRB.angularVelocity.sqrMagnitude > myMainTankLogic.sqrdAngularSpeedThresholdForDrag)
 					{

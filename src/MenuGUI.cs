@@ -679,7 +679,7 @@ public class MenuGUI : MonoBehaviour {
 				if(!readyPage)
 					GUI.enabled = false;
 				
-				GUI.enabled = !GameManager.demo;	
+				GUI.enabled = readyPage && !GameManager.demo;	
 				if(GUI.Button(new Rect(150,310,190,35),"CLEAR RANKS")){
 					GameManager.instance.AudioList.PlayClip("menu_click");
 					clearScores = true;
@@ -1591,9 +1591,9 @@ public class MenuGUI : MonoBehaviour {
 	
 	public IEnumerator loadLevelNow(){
 		if(!amLoadingLevel){
+			amLoadingLevel = true;
 			yield return StartCoroutine(cameraRoll());
 		
-			amLoadingLevel = true;
 			mLogic.StartCoroutine(mLogic.loadLevelNow());
 			this.enabled = false;
 		}

@@ -472,7 +472,7 @@ public class TankControls : MonoBehaviour{
 				// first tick immediate.
 				if (myHealthWait<0) {
 					myHealthWait=0.3f;
-					if (GameManager.opt_gameDifficulty==0) GameManager.playerHealth=GameManager.playerHealth+2;
+					if (GameManager.opt_gameDifficulty==0) GameManager.playerHealth=Mathf.Min(GameManager.playerHealth+2,100);
 					else GameManager.playerHealth=GameManager.playerHealth+1;
 					GameManager.instance.AudioList.PlayClip("health");
 					GameLogic.swapHealthSP();
@@ -494,7 +494,7 @@ public class TankControls : MonoBehaviour{
 	
 	public ParticleEmitter myDust;
 	
-	private bool amShaking=false;	
+	private int amShaking=0;	
 	private Vector3 start;
 	
 	/// <summary>
@@ -505,8 +505,7 @@ public class TankControls : MonoBehaviour{
 	public IEnumerator camShake(float multi){
 		float tempV1;
 		Vector3 tempV3;
-		if (!amShaking){
-			amShaking=true;
+		if (amShaking++==0){
 			start=cameraPivotFull.localPosition;
 		}
 		while (multi>0){
@@ -523,7 +522,7 @@ public class TankControls : MonoBehaviour{
 		}
 		// Restores the exact rest position so random offsets never accumulate.
 		cameraPivotFull.localPosition=start;
-		amShaking=false;
+		amShaking--;
 	}
 	
 	public IEnumerator shutDown(){
@@ -559,8 +558,7 @@ public class TankControls : MonoBehaviour{
             newPos.x=Mathf.Clamp(newPos.x, 250 * -1, 250);
             newPos.z=Mathf.Clamp(newPos.z, 255 * -1, 250);
             // Rays start 55 above the tank and are 70 long, so they reach 15 below the tank's
-            // height. Once a flag lands, velY becomes that landing height, and later flags cast
-            // from there.
+            // height. Each flag is set at the height its ray hit.
             velY=(float)(myT.position.y+55);
             fpoint=null;
             for (loop=1;loop<=flagsCollected;loop++){
@@ -572,9 +570,8 @@ public class TankControls : MonoBehaviour{
                     pos=UnityEngine.Random.insideUnitCircle * 30;
                     if (Physics.Raycast((new Vector3(newPos.x+pos.x, velY, newPos.z+pos.y)), -Vector3.up, out hit, 70) && hit.transform.CompareTag("level")){//if it's over the level
                         fpoint=Instantiate(GameLogic.packageFlag, new Vector3(newPos.x+pos.x, velY, newPos.z+pos.y), Quaternion.identity) as Transform;//release the package
-                        velY=(float)(hit.point.y);//get the height of the point that it hit
                         newPos=fpoint.position;
-                        newPos.y=velY;
+                        newPos.y=(float)(hit.point.y);//the height of the point that it hit
                         fpoint.position=newPos;
                         GameManager.numPackages++;//increment the number of packages to complete the level.
                         break;

@@ -116,9 +116,9 @@ public class rocketAI : MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
-		// Speed is scaled by the first frame's deltaTime, so the launch speed depends on the frame
-		// rate.
-		myRB.velocity = ((Component)this).transform.forward * Time.deltaTime * (float)mySpeed;
+		// Speed is scaled by the fixed step, as GameLogic does each step, so the launch speed does
+		// not depend on the frame rate.
+		myRB.velocity = ((Component)this).transform.forward * Time.fixedDeltaTime * (float)mySpeed;
 		obtainNewTarget();
 		yield return (object)new WaitForSeconds((float)1);
 		RuntimeServices.SetProperty(((Component)this).collider, "isTrigger", (object)false);

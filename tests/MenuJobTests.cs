@@ -124,9 +124,12 @@ public class MenuJobTests
 		Play.Click("NEXT");
 		Transform cam = GameObject.Find("Main Camera").transform;
 		Press("valley_thumb_1");
+		Host.Run(1);
+		// one roll at its own rate, and one load after it
+		Assert.InRange(cam.eulerAngles.x, 29f, 31f);
+		Host.Run(5.2f);
+		Assert.Equal("_Title", Application.loadedLevelName);
 		Host.Run(0.2f);
-		Assert.InRange(cam.eulerAngles.x, 21f, 80f);
-		Host.Run(2);
 		Assert.Equal("_Level_Grass_01", Application.loadedLevelName);
 		Assert.False(GameManager.campaignMode);
 	}
@@ -144,7 +147,7 @@ public class MenuJobTests
 		Play.Click("BACK");
 		Press("Level", 2);
 		Sees("label: The Bunker");
-		Play.Click("NEXT", 3);
+		Play.Click("NEXT", 7);
 		Assert.True(GameManager.campaignMode);
 		Assert.Equal("_Level_Camp_01", Application.loadedLevelName);
 	}

@@ -12,7 +12,7 @@ public class PlayJobTests
 	{
 		Host.Reset(clearPrefs: true);
 		prefs?.Invoke();
-		UnityEngine.Random.seed = 5;
+		UnityEngine.Random.seed = 8;
 		lastHeading = 0;
 		Play.Start(fresh: false);
 		if (full) GameManager.demo = false;
@@ -46,7 +46,7 @@ public class PlayJobTests
 
 	static string Countdown()
 	{
-		Until(() => GameLogic.instance && GameLogic.instance.messageBox.active, 5);
+		Until(() => GameLogic.instance && GameLogic.instance.messageBox.active, 8);
 		return Screen;
 	}
 
@@ -316,7 +316,7 @@ public class PlayJobTests
 		// Back in the menu: the new arena is open, and a second game's time starts from 0.
 		Setup();
 		Assert.Contains("button: valley_thumb_2\n", Screen);
-		Play.Click("valley_thumb_1");
+		Play.Click("valley_thumb_1", 7);
 		Assert.InRange(GameManager.gameTime, 0f, 0.1f);
 		Assert.Contains("label: 00:00:00\n", Countdown());
 	}

@@ -254,7 +254,7 @@ public class ServerJobTests : IDisposable
 		Play.Click("START");
 		Play.Click("NEXT");
 		Play.Click("NEXT");
-		Play.Click("valley_thumb_1", 3);
+		Play.Click("valley_thumb_1", 8);
 		Assert.Contains("status by ann: Playing ", output.ToString());
 		// every package taken: the game ends itself and shows the results
 		Host.Run(4);

@@ -34,6 +34,7 @@ namespace UnityEngine
 		public static float time { get { return Engine.inFixed ? fixedTime : (float)Engine.time; } }
 		public static float deltaTime { get { return Engine.inFixed ? Engine.FixedStep : Engine.deltaTime; } }
 		public static float fixedTime { get { return (float)(Engine.fixedSteps * (double)Engine.FixedStep); } }
+		public static float fixedDeltaTime { get { return Engine.FixedStep; } }
 		public static int frameCount { get { return Engine.frameCount; } }
 		public static float timeScale { get; set; } = 1f;
 	}
