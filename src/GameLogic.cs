@@ -1085,7 +1085,8 @@ public class GameLogic : MonoBehaviour
 				}
 				// Keeps only yaw so the tank never gets pitch or roll from input.
 				euler.x = (euler.z = 0f);
-				// With no turn input superADrag brakes the turn.
+				// Turn drag depends on turn input: with none it uses superADrag to brake the turn,
+				// otherwise it picks fast or slow angular drag by a turn-rate threshold.
 				if (Mathf.Abs(accelerator.y) > 0.01f)
 				{
 					if (myMainTankLogic.myRB.angularVelocity.sqrMagnitude > myMainTankLogic.sqrdAngularSpeedThresholdForDrag)
