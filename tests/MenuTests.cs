@@ -2,9 +2,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// SCOPE jobs 1-4, 10-12, 14-16: the menus played from the first scene as a player would, without a server;
-// job 19: the small scene scripts in a scene of their own.
-public class MenuJobTests
+// Start-up, the demo screen, the title, a new game, local and global scores, ranks, help, set-up and quit, played from
+// the first scene as a player would, without a server; then the small scene scripts in a scene of their own.
+public class MenuTests
 {
 	// A new run of the program (Play.Start puts the game's statics back) with a fixed random sequence.
 	static void Start(bool fresh = true)
@@ -44,7 +44,7 @@ public class MenuJobTests
 	static string[] Rows() => Host.Gui.Where(e => e.Style == "scoresfont").Select(e => e.Text).ToArray();
 
 	[Fact]
-	public void Job01_NoSerialStartsTheDemoScreen()
+	public void NoSerialStartsTheDemoScreen()
 	{
 		Start();
 		Assert.True(GameManager.demo);
@@ -53,7 +53,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job02_DemoScreenWithoutServer()
+	public void DemoScreenWithoutServer()
 	{
 		Start();
 		Sees("button: Play the Demo", "button: Register this Game", "button: Buy this game for $9.97");
@@ -71,7 +71,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job03_TitleTurnsTheTankAndDrivesAMiniTankAcross()
+	public void TitleTurnsTheTankAndDrivesAMiniTankAcross()
 	{
 		Title();
 		Assert.NotNull(GameObject.Find("menu_Striker"));
@@ -95,7 +95,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job04_NewGameInTheDemo()
+	public void NewGameInTheDemo()
 	{
 		Title();
 		Play.Click("START");
@@ -135,7 +135,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job04_FullVersionArenasShowWhatUnlocksThemAndTheBunkerStartsTheCampaign()
+	public void FullVersionArenasShowWhatUnlocksThemAndTheBunkerStartsTheCampaign()
 	{
 		Title(full: true);
 		GameManager.instance.ice_unlocked[2] = true;
@@ -153,7 +153,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job10_LocalScoresListTheTableInOrder()
+	public void LocalScoresListTheTableInOrder()
 	{
 		Title(full: true);
 		GameManager.opt_areaSelection = 2;
@@ -184,7 +184,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job11_GlobalScoresWithoutServer()
+	public void GlobalScoresWithoutServer()
 	{
 		Title();
 		Play.Click("Global SCORES");
@@ -194,7 +194,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job12_RanksWithoutServer()
+	public void RanksWithoutServer()
 	{
 		Title();
 		Play.Click("ranks");
@@ -204,7 +204,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job14_HelpPagesGoForthAndBack()
+	public void HelpPagesGoForthAndBack()
 	{
 		Title();
 		Play.Click("help");
@@ -222,7 +222,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job15_SetUpIsStoredAndHoldsAfterARestart()
+	public void SetUpIsStoredAndHoldsAfterARestart()
 	{
 		Title();
 		Play.Click("SET-UP");
@@ -257,7 +257,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job16_QuitAsksFirst()
+	public void QuitAsksFirst()
 	{
 		Title();
 		Play.Click("QUIT");
@@ -272,7 +272,7 @@ public class MenuJobTests
 		Assert.True(Host.Quit);
 	}
 
-	// Branches the jobs rest on, taken another way than the job tests take them.
+	// Branches the menus rest on, taken another way than the tests above take them.
 
 	[Fact]
 	public void ALockedArenaCannotBeStarted()
@@ -321,7 +321,7 @@ public class MenuJobTests
 		Sees("label: Internet Connection Problem\\nTry again?");
 	}
 
-	// Job 19: the small scene scripts in a scene of their own (the first scene's GameManager stays loaded).
+	// The small scene scripts in a scene of their own (the first scene's GameManager stays loaded).
 	class FogProbe : MonoBehaviour { public bool fog = true; void OnPreRender() => fog = RenderSettings.fog; }
 
 	static T Add<T>(string name, float x = 0, float y = 0) where T : Component
@@ -332,7 +332,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job19_SceneScriptsDoWhatTheirCodeSays()
+	public void SceneScriptsDoWhatTheirCodeSays()
 	{
 		Start();
 		Transform spin = null, ring = null, barrier = null, kept = null;

@@ -9,9 +9,9 @@ using Microsoft.AspNetCore.Http;
 using UnityEngine;
 using Xunit;
 
-// The jobs that go through the game server stand-in, run in this process on a loopback port and reached as the
+// What goes through the game server stand-in, run in this process on a loopback port and reached as the
 // game reaches it: through http_proxy. The game is played from its first scene, clicking as a player would.
-public class ServerJobTests : IDisposable
+public class ServerTests : IDisposable
 {
 	static readonly HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false });
 	WebApplication server;
@@ -20,7 +20,7 @@ public class ServerJobTests : IDisposable
 	readonly StringWriter output = new StringWriter();
 
 	// The server prints each status it gets: its output is read here. Numbers as the game writes them with a decimal point.
-	public ServerJobTests()
+	public ServerTests()
 	{
 		Console.SetOut(TextWriter.Synchronized(output));
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -87,7 +87,7 @@ public class ServerJobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job02_DemoPriceFromTheServer()
+	public void DemoPriceFromTheServer()
 	{
 		Serve(false, "--price", "6=19.99");
 		Play.Start();
@@ -95,7 +95,7 @@ public class ServerJobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job03_NewerServerVersionOffersTheDownload()
+	public void NewerServerVersionOffersTheDownload()
 	{
 		Serve(false, "--version", "6=1.0.1");
 		Title();
@@ -114,7 +114,7 @@ public class ServerJobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job09_SaveGlobalScorePostsTheScore()
+	public void SaveGlobalScorePostsTheScore()
 	{
 		Serve();
 		Title(full: true);
@@ -145,7 +145,7 @@ public class ServerJobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job11_GlobalScoresFilterAndNextPage()
+	public void GlobalScoresFilterAndNextPage()
 	{
 		Serve();
 		for (int i = 1; i <= 17; i++) Post("u" + i, "P" + i.ToString("00"), 1, 100 + i);
@@ -170,7 +170,7 @@ public class ServerJobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job12_RanksFromTheServerAndClearRanks()
+	public void RanksFromTheServerAndClearRanks()
 	{
 		Serve();
 		Post("", "Ann", 1, 0, 300, 4);
@@ -196,7 +196,7 @@ public class ServerJobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job13_ScoreSavedLocallyWhenTheServerIsDownIsResentOnTheNextVisit()
+	public void ScoreSavedLocallyWhenTheServerIsDownIsResentOnTheNextVisit()
 	{
 		Title(full: true);
 		Finish(0, 83.4f, 1500);
@@ -246,7 +246,7 @@ public class ServerJobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job17_TweetsOnGameStartArenaUnlockBestTimeAndBestScore()
+	public void TweetsOnGameStartArenaUnlockBestTimeAndBestScore()
 	{
 		Serve();
 		Title(full: true);

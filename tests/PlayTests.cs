@@ -3,9 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The play jobs (SCOPE.md 5-9, 13, 17, 18), played from the first scene as a player would, on the example's levels
-// (the road along x = 0 from the pads at z -200/-180: ammo, rockets, five packages, a mine, the campaign exit).
-public class PlayJobTests
+// Arena play, pause, the HUD, the campaign, results, re-sent scores, Twitter and the gamepad, played from the first
+// scene as a player would, on the example's levels (the road along x = 0 from the pads at z -200/-180: ammo, rockets,
+// five packages, a mine, the campaign exit).
+public class PlayTests
 {
 	// A new run of the program with the given stored settings, a seed; full: the state behind a valid licence.
 	static void Begin(Action prefs = null, bool full = false)
