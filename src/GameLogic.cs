@@ -303,7 +303,7 @@ public class GameLogic : MonoBehaviour
 		allWayPoints = Physics.OverlapSphere(Vector3.zero, 5000f, wpLayerMask.value);
 		if (!GameManager.opt_canShadow || GameManager.opt_quality < 1)
 		{
-			if ((bool)mainLight)
+			if (mainLight)
 			{
 				mainLight.light.shadows = LightShadows.None;
 			}
@@ -324,7 +324,7 @@ public class GameLogic : MonoBehaviour
 			GamepadController.disableJoyLeft();
 			GamepadController.disableJoyRight();
 		}
-		if ((bool)snow)
+		if (snow)
 		{
 			int i = 0;
 			while (i < 10)
@@ -340,13 +340,11 @@ public class GameLogic : MonoBehaviour
 		if (wpEnemyMortar.Length > 0)
 		{
 			int j2 = 0;
-			GameObject[] array = wpEnemyMortar;
-			int length = array.Length;
-			while (j2 < length)
+			while (j2 < wpEnemyMortar.Length)
 			{
 				// Yielding after each Destroy spreads the work over frames; Start therefore takes
 				// at least one frame per marker.
-				Destroy(array[j2]);
+				Destroy(wpEnemyMortar[j2]);
 				yield return null;
 				j2++;
 			}
@@ -358,40 +356,35 @@ public class GameLogic : MonoBehaviour
 			Transform eTank = null;
 			EnemyTankLogic eTL = null;
 			int j = 0;
-			GameObject[] array2 = wpEnemyTanks;
-			int length2 = array2.Length;
-			while (j < length2)
+			while (j < wpEnemyTanks.Length)
 			{
-				if (array2[j].active)
+				if (wpEnemyTanks[j].active)
 				{
 					// The int overload of Random.Range excludes its upper bound, so this picks 0,
 					// 1 or 2.
-					int num = UnityEngine.Random.Range(0, 3);
-					int num2 = num;
-					if (num2 == 0)
+					int enemyType = UnityEngine.Random.Range(0, 3);
+					if (enemyType == 0)
 					{
-						eTank = (Transform)Instantiate(Resources.Load("tankz/COG", typeof(Transform)), array2[j].transform.position, array2[j].transform.rotation);
+						eTank = (Transform)Instantiate(Resources.Load("tankz/COG", typeof(Transform)), wpEnemyTanks[j].transform.position, wpEnemyTanks[j].transform.rotation);
 					}
-					else if (num2 == 1)
+					else if (enemyType == 1)
 					{
-						eTank = (Transform)Instantiate(Resources.Load("tankz/Hammer", typeof(Transform)), array2[j].transform.position, array2[j].transform.rotation);
+						eTank = (Transform)Instantiate(Resources.Load("tankz/Hammer", typeof(Transform)), wpEnemyTanks[j].transform.position, wpEnemyTanks[j].transform.rotation);
 					}
-					else if (num2 == 2)
+					else if (enemyType == 2)
 					{
-						eTank = (Transform)Instantiate(Resources.Load("tankz/General", typeof(Transform)), array2[j].transform.position, array2[j].transform.rotation);
+						eTank = (Transform)Instantiate(Resources.Load("tankz/General", typeof(Transform)), wpEnemyTanks[j].transform.position, wpEnemyTanks[j].transform.rotation);
 					}
 					else
 					{
-						eTank = (Transform)Instantiate(Resources.Load("tankz/Hammer", typeof(Transform)), array2[j].transform.position, array2[j].transform.rotation);
+						eTank = (Transform)Instantiate(Resources.Load("tankz/Hammer", typeof(Transform)), wpEnemyTanks[j].transform.position, wpEnemyTanks[j].transform.rotation);
 					}
 					int i2 = 0;
-					Collider[] array3 = allWayPoints;
-					int length3 = array3.Length;
-					while (i2 < length3)
+					while (i2 < allWayPoints.Length)
 					{
 						// Enemy tanks must pass through waypoint colliders; this is done before
 						// Start deactivates the waypoints.
-						Physics.IgnoreCollision(eTank.collider, array3[i2]);
+						Physics.IgnoreCollision(eTank.collider, allWayPoints[i2]);
 						i2++;
 					}
 					eTL = (EnemyTankLogic)eTank.GetComponent("EnemyTankLogic");
@@ -399,7 +392,7 @@ public class GameLogic : MonoBehaviour
 					enemyTankList.Add(eTL);
 				}
 				// Every spawn marker is destroyed, including inactive ones that spawned nothing.
-				Destroy(array2[j]);
+				Destroy(wpEnemyTanks[j]);
 				yield return null;
 				j++;
 			}
@@ -438,7 +431,7 @@ public class GameLogic : MonoBehaviour
 			{
 				tankType = (Transform)Resources.Load("tankz/Striker-Tank", typeof(Transform));
 			}
-			myMainTank = (Transform)Instantiate(tankType, p, rotation);
+			myMainTank = Instantiate(tankType, p, rotation);
 			myMainTankLogic = (TankControls)myMainTank.gameObject.GetComponent("TankControls");
 			myMainTankLogic.GameLogic = this;
 			// The audio listener follows the player tank until showScore detaches it.
@@ -446,19 +439,17 @@ public class GameLogic : MonoBehaviour
 			GameManager.instance.AudioListT.localPosition = new Vector3(0, 0, 0);
 			myMainTank.audio.volume = 0.05f;
 			int k = 0;
-			Collider[] array6 = allWayPoints;
-			int length4 = array6.Length;
-			while (k < length4)
+			while (k < allWayPoints.Length)
 			{
-				Physics.IgnoreCollision(myMainTankLogic.myCollider, array6[k]);
+				Physics.IgnoreCollision(myMainTankLogic.myCollider, allWayPoints[k]);
 				// Collisions are ignored before the waypoints are deactivated, so the player tank
 				// never collides with them.
-				array6[k].gameObject.SetActiveRecursively(false);
+				allWayPoints[k].gameObject.SetActiveRecursively(false);
 				k++;
 			}
 			Camera.main.backgroundColor = RenderSettings.fogColor;
 			euler.y = myMainTank.eulerAngles.y;
-			if ((bool)mapBack)
+			if (mapBack)
 			{
 				mapBack.SetActiveRecursively(true);
 				// The map camera rides with the player tank, 200 units above it and pitched 90
@@ -754,7 +745,7 @@ public class GameLogic : MonoBehaviour
 						}
 						if (!etl.myNextWP)
 						{
-							if ((bool)etl.myTarget && GameManager.opt_gameDifficulty > 0)
+							if (etl.myTarget && GameManager.opt_gameDifficulty > 0)
 							{
 								// Stationary shooting: damps velocity toward zero, turns toward
 								// the target on the ground plane, and pins the tank to y = 0.
@@ -763,10 +754,9 @@ public class GameLogic : MonoBehaviour
 								relativePos.y = 0f;
 								rot = Quaternion.LookRotation(relativePos);
 								etl.myT.rotation = Quaternion.Lerp(etl.myT.rotation, rot, Time.deltaTime * etl.myTurnSpeed * 3);
-								float num = 0f;
 								Vector3 position = etl.myT.position;
-								float y = (position.y = num);
-								Vector3 vector = (etl.myT.position = position);
+								position.y = 0f;
+								etl.myT.position = position;
 								if (Time.fixedTime > etl.nextFire)
 								{
 									angle = Quaternion.Angle(etl.myT.rotation, rot);
@@ -776,43 +766,39 @@ public class GameLogic : MonoBehaviour
 										// 500–2000. For example, 30 units gives 300, raised to
 										// 500; 120 units gives 1200.
 										tdist = Mathf.Clamp(Vector3.Distance(etl.myT.position, etl.myTarget.position) * 10, 500, 2000);
-										plasma = (Rigidbody)Instantiate(etl.myProjectile, etl.myShootFrom.position, etl.myShootFrom.rotation);
+										plasma = Instantiate(etl.myProjectile, etl.myShootFrom.position, etl.myShootFrom.rotation);
 										plasmat = plasma.transform;
-										Physics.IgnoreCollision((Collider)plasmat.collider, etl.myC);
+										Physics.IgnoreCollision(plasmat.collider, etl.myC);
 										// If something other than the player blocks the line of
 										// fire, the shot is lobbed: 20% less impulse and pitched
 										// 25 degrees up to arc over the obstacle.
 										if (Physics.Linecast(etl.myShootFrom.position, etl.myTarget.position, out hit, myLayerMask.value) && !hit.transform.CompareTag("player"))
 										{
 											tdist *= 0.8f;
-											float x = plasmat.eulerAngles.x - 25;
 											Vector3 eulerAngles = plasmat.eulerAngles;
-											float y2 = (eulerAngles.x = x);
-											Vector3 vector2 = (plasmat.eulerAngles = eulerAngles);
+											eulerAngles.x = plasmat.eulerAngles.x - 25;
+											plasmat.eulerAngles = eulerAngles;
 										}
 										if (GameManager.opt_gameDifficulty == 1)
 										{
 											// Jitter is added to the quaternion's raw y component,
 											// not to an angle. The spread narrows as difficulty
 											// rises: 0.08, 0.05, 0.03.
-											float y3 = plasmat.rotation.y + UnityEngine.Random.Range(0.08f * -1, 0.08f);
 											Quaternion rotation = plasmat.rotation;
-											float y4 = (rotation.y = y3);
-											Quaternion quaternion = (plasmat.rotation = rotation);
+											rotation.y = plasmat.rotation.y + UnityEngine.Random.Range(-0.08f, 0.08f);
+											plasmat.rotation = rotation;
 										}
 										else if (GameManager.opt_gameDifficulty == 2)
 										{
-											float y5 = plasmat.rotation.y + UnityEngine.Random.Range(0.05f * -1, 0.05f);
 											Quaternion rotation2 = plasmat.rotation;
-											float y6 = (rotation2.y = y5);
-											Quaternion quaternion2 = (plasmat.rotation = rotation2);
+											rotation2.y = plasmat.rotation.y + UnityEngine.Random.Range(-0.05f, 0.05f);
+											plasmat.rotation = rotation2;
 										}
 										else if (GameManager.opt_gameDifficulty == 3)
 										{
-											float y7 = plasmat.rotation.y + UnityEngine.Random.Range(0.03f * -1, 0.03f);
 											Quaternion rotation3 = plasmat.rotation;
-											float y8 = (rotation3.y = y7);
-											Quaternion quaternion3 = (plasmat.rotation = rotation3);
+											rotation3.y = plasmat.rotation.y + UnityEngine.Random.Range(-0.03f, 0.03f);
+											plasmat.rotation = rotation3;
 										}
 										plasma.AddForce(plasmat.forward * tdist, ForceMode.Impulse);
 										etl.nextFire = Time.fixedTime + etl.nextFireUpdate;
@@ -829,17 +815,16 @@ public class GameLogic : MonoBehaviour
 							// Patrol velocity is set directly every fixed step: speed × 23 ×
 							// delta.
 							etl.myR.velocity = etl.myT.forward * etl.mySpeed * 23 * Time.deltaTime;
-							float num2 = 0f;
 							Vector3 position2 = etl.myT.position;
-							float y9 = (position2.y = num2);
-							Vector3 vector3 = (etl.myT.position = position2);
+							position2.y = 0f;
+							etl.myT.position = position2;
 							// A waypoint counts as reached within 5 units. The check is skipped
 							// when the waypoint is the target itself.
 							if (etl.myNextWP != etl.myTarget && Vector3.Distance(etl.myT.position, etl.myNextWP.position) < 5f)
 							{
 								etl.setNextWP();
 							}
-							if ((bool)etl.myTarget && GameManager.opt_gameDifficulty > 0)
+							if (etl.myTarget && GameManager.opt_gameDifficulty > 0)
 							{
 								if (Time.fixedTime > etl.nextFire)
 								{
@@ -852,18 +837,17 @@ public class GameLogic : MonoBehaviour
 										{
 											if (hit.transform.CompareTag("player"))
 											{
-												tbullet = (Rigidbody)Instantiate(etl.myProjectile, etl.myShootFrom.position, Quaternion.identity);
+												tbullet = Instantiate(etl.myProjectile, etl.myShootFrom.position, Quaternion.identity);
 												btt = tbullet.transform;
-												Physics.IgnoreCollision((Collider)btt.collider, etl.myC);
+												Physics.IgnoreCollision(btt.collider, etl.myC);
 												btt.LookAt(etl.myTarget);
 												etl.StartCoroutine_Auto(etl.muzzleFlash());
-												float y10 = btt.rotation.y + UnityEngine.Random.Range(randTilt * -1, randTilt);
 												Quaternion rotation4 = btt.rotation;
-												float y11 = (rotation4.y = y10);
-												Quaternion quaternion4 = (btt.rotation = rotation4);
+												rotation4.y = btt.rotation.y + UnityEngine.Random.Range(-randTilt, randTilt);
+												btt.rotation = rotation4;
 												// Bullets travel at 100 units with a slight downward
 												// bias.
-												tbullet.velocity = btt.forward * 100 + Vector3.up * -1;
+												tbullet.velocity = btt.forward * 100 + -Vector3.up;
 												etl.nextFire = Time.fixedTime + etl.nextFireUpdate;
 											}
 											else
@@ -912,7 +896,7 @@ public class GameLogic : MonoBehaviour
 						}
 						else
 						{
-							if ((bool)rl.myTarget)
+							if (rl.myTarget)
 							{
 								// Homing lasts only while rotTimer runs. The turn rate grows by 4
 								// per second, and the rocket aims 4 units above the target.
@@ -1000,13 +984,13 @@ public class GameLogic : MonoBehaviour
 					myMainTankLogic.normalizedSpeedY = Input.GetAxis("Vertical") * 0.33f;
 					// Mouse turning is scaled by sensitivity, clamped to ±3, negated, and eased in
 					// over time.
-					accelerator.y = Mathf.Lerp(accelerator.y, Mathf.Clamp(Input.GetAxisRaw("Mouse X") * Time.deltaTime * ((GameManager.opt_turnSensitivity + 1) * 50), 3f * -1, 3f) * -1, Time.deltaTime);
+					accelerator.y = Mathf.Lerp(accelerator.y, -Mathf.Clamp(Input.GetAxisRaw("Mouse X") * Time.deltaTime * ((GameManager.opt_turnSensitivity + 1) * 50), -3f, 3f), Time.deltaTime);
 				}
 				else
 				{
 					myMainTankLogic.normalizedSpeedX = GamepadController.joyLeft.x * 0.33f;
 					myMainTankLogic.normalizedSpeedY = GamepadController.joyLeft.y * 0.33f;
-					accelerator.y = GamepadController.joyRight.x * -1 * (GameManager.opt_turnSensitivity + 1);
+					accelerator.y = -GamepadController.joyRight.x * (GameManager.opt_turnSensitivity + 1);
 				}
 			}
 			if (GameManager.opt_input == 1 && GamepadController.StateButtonDown("SWITCH") || Input.GetKeyDown(KeyCode.Tab))
@@ -1034,10 +1018,9 @@ public class GameLogic : MonoBehaviour
 					{
 						myMainTankLogic.myShadow.active = false;
 					}
-					float y = 0f;
 					Quaternion localRotation = myMainTankLogic.cameraPivotFull.localRotation;
-					float y2 = (localRotation.y = y);
-					Quaternion localRotation2 = (myMainTankLogic.cameraPivotFull.localRotation = localRotation);
+					localRotation.y = 0f;
+					myMainTankLogic.cameraPivotFull.localRotation = localRotation;
 				}
 				// The rest of this frame is skipped after a camera change, including the game-time
 				// advance.
@@ -1054,11 +1037,11 @@ public class GameLogic : MonoBehaviour
 				{
 					if (GameManager.opt_input == 0)
 					{
-						euler.y = euler.y + accelerator.y * -1 * (myMainTankLogic.turnSpeed * 0.5f * Time.deltaTime);
+						euler.y = euler.y - accelerator.y * (myMainTankLogic.turnSpeed * 0.5f * Time.deltaTime);
 					}
 					else
 					{
-						euler.y = euler.y + accelerator.y * -1 * (myMainTankLogic.turnSpeed * Time.deltaTime * 2.5f);
+						euler.y = euler.y - accelerator.y * (myMainTankLogic.turnSpeed * Time.deltaTime * 2.5f);
 					}
 					// Drag depends on throttle: with no throttle it uses superDrag to brake,
 					// otherwise it picks fast or slow drag by a speed threshold.
@@ -1081,7 +1064,7 @@ public class GameLogic : MonoBehaviour
 				else
 				{
 					// Turning while airborne is reduced to a fraction of the grounded rate.
-					euler.y = euler.y + accelerator.y * -1 * (myMainTankLogic.turnSpeed * 0.1f * Time.deltaTime);
+					euler.y = euler.y - accelerator.y * (myMainTankLogic.turnSpeed * 0.1f * Time.deltaTime);
 				}
 				// Keeps only yaw so the tank never gets pitch or roll from input.
 				euler.x = (euler.z = 0f);
@@ -1108,63 +1091,54 @@ public class GameLogic : MonoBehaviour
 					// when idle.
 					if (Mathf.Abs(myMainTankLogic.normalizedSpeedX) > 0f)
 					{
-						float x3 = Mathf.Lerp(myMainTankLogic.cameraPivotFull.localPosition.x, myMainTankLogic.normalizedSpeedX * 6f, Time.deltaTime);
 						Vector3 localPosition = myMainTankLogic.cameraPivotFull.localPosition;
-						float y3 = (localPosition.x = x3);
-						Vector3 vector = (myMainTankLogic.cameraPivotFull.localPosition = localPosition);
+						localPosition.x = Mathf.Lerp(myMainTankLogic.cameraPivotFull.localPosition.x, myMainTankLogic.normalizedSpeedX * 6f, Time.deltaTime);
+						myMainTankLogic.cameraPivotFull.localPosition = localPosition;
 					}
 					else
 					{
-						float x4 = Mathf.Lerp(myMainTankLogic.cameraPivotFull.localPosition.x, 0f, Time.deltaTime);
 						Vector3 localPosition2 = myMainTankLogic.cameraPivotFull.localPosition;
-						float y4 = (localPosition2.x = x4);
-						Vector3 vector2 = (myMainTankLogic.cameraPivotFull.localPosition = localPosition2);
+						localPosition2.x = Mathf.Lerp(myMainTankLogic.cameraPivotFull.localPosition.x, 0f, Time.deltaTime);
+						myMainTankLogic.cameraPivotFull.localPosition = localPosition2;
 					}
 					if (Mathf.Abs(myMainTankLogic.normalizedSpeedY) > 0f)
 					{
-						float z = Mathf.Lerp(myMainTankLogic.cameraPivotFull.localPosition.z, myMainTankLogic.normalizedSpeedY * -1 * 1.5f, myMainTankLogic.sensitivity);
 						Vector3 localPosition3 = myMainTankLogic.cameraPivotFull.localPosition;
-						float y5 = (localPosition3.z = z);
-						Vector3 vector3 = (myMainTankLogic.cameraPivotFull.localPosition = localPosition3);
+						localPosition3.z = Mathf.Lerp(myMainTankLogic.cameraPivotFull.localPosition.z, -myMainTankLogic.normalizedSpeedY * 1.5f, myMainTankLogic.sensitivity);
+						myMainTankLogic.cameraPivotFull.localPosition = localPosition3;
 					}
 					else
 					{
-						float z2 = Mathf.Lerp(myMainTankLogic.cameraPivotFull.localPosition.z, 0f, myMainTankLogic.sensitivity * 0.25f);
 						Vector3 localPosition4 = myMainTankLogic.cameraPivotFull.localPosition;
-						float y6 = (localPosition4.z = z2);
-						Vector3 vector4 = (myMainTankLogic.cameraPivotFull.localPosition = localPosition4);
+						localPosition4.z = Mathf.Lerp(myMainTankLogic.cameraPivotFull.localPosition.z, 0f, myMainTankLogic.sensitivity * 0.25f);
+						myMainTankLogic.cameraPivotFull.localPosition = localPosition4;
 					}
-					float y7 = Mathf.Lerp(myMainTankLogic.cameraPivotFull.localRotation.y, accelerator.y * -1 * (0.1f * -1), myMainTankLogic.sensitivity);
 					Quaternion localRotation3 = myMainTankLogic.cameraPivotFull.localRotation;
-					float y8 = (localRotation3.y = y7);
-					Quaternion quaternion = (myMainTankLogic.cameraPivotFull.localRotation = localRotation3);
+					localRotation3.y = Mathf.Lerp(myMainTankLogic.cameraPivotFull.localRotation.y, -accelerator.y * -0.1f, myMainTankLogic.sensitivity);
+					myMainTankLogic.cameraPivotFull.localRotation = localRotation3;
 				}
 				else
 				{
-					float num = 0f;
 					Vector3 localPosition5 = myMainTankLogic.cameraPivotFull.localPosition;
-					float y9 = (localPosition5.z = num);
-					Vector3 vector5 = (myMainTankLogic.cameraPivotFull.localPosition = localPosition5);
-					float num2 = 0f;
+					localPosition5.z = 0f;
+					myMainTankLogic.cameraPivotFull.localPosition = localPosition5;
 					Vector3 localPosition6 = myMainTankLogic.cameraPivotFull.localPosition;
-					float y10 = (localPosition6.x = num2);
-					Vector3 vector6 = (myMainTankLogic.cameraPivotFull.localPosition = localPosition6);
+					localPosition6.x = 0f;
+					myMainTankLogic.cameraPivotFull.localPosition = localPosition6;
 				}
 				if (GameManager.opt_input == 0)
 				{
 					// Body roll follows turn and strafe input. The gamepad turn term is weighted
 					// 0.6 against 0.1 for the mouse.
-					float y11 = Mathf.Lerp(myMainTankLogic.myTankFull.localRotation.z, (accelerator.y * -1 * (0.1f * -1) + myMainTankLogic.normalizedSpeedX * (0.1f * -1)) * myMainTankLogic.tiltAmount, Time.deltaTime);
 					Quaternion localRotation4 = myMainTankLogic.myTankFull.localRotation;
-					float y12 = (localRotation4.z = y11);
-					Quaternion localRotation5 = (myMainTankLogic.myTankFull.localRotation = localRotation4);
+					localRotation4.z = Mathf.Lerp(myMainTankLogic.myTankFull.localRotation.z, (-accelerator.y * -0.1f + myMainTankLogic.normalizedSpeedX * -0.1f) * myMainTankLogic.tiltAmount, Time.deltaTime);
+					myMainTankLogic.myTankFull.localRotation = localRotation4;
 				}
 				else
 				{
-					float y13 = Mathf.Lerp(myMainTankLogic.myTankFull.localRotation.z, (accelerator.y * -1 * (0.6f * -1) + myMainTankLogic.normalizedSpeedX * (0.1f * -1)) * myMainTankLogic.tiltAmount, Time.deltaTime);
 					Quaternion localRotation6 = myMainTankLogic.myTankFull.localRotation;
-					float y14 = (localRotation6.z = y13);
-					Quaternion localRotation7 = (myMainTankLogic.myTankFull.localRotation = localRotation6);
+					localRotation6.z = Mathf.Lerp(myMainTankLogic.myTankFull.localRotation.z, (-accelerator.y * -0.6f + myMainTankLogic.normalizedSpeedX * -0.1f) * myMainTankLogic.tiltAmount, Time.deltaTime);
+					myMainTankLogic.myTankFull.localRotation = localRotation6;
 				}
 				// Falling below -5 while airborne resets the tank; when grounded, sinking below 0
 				// is snapped back to 0.
@@ -1174,10 +1148,9 @@ public class GameLogic : MonoBehaviour
 				}
 				else if (myMainTankLogic.myRB.position.y < 0 && !myMainTankLogic.airborne)
 				{
-					float num3 = 0f;
 					Vector3 position = myMainTankLogic.myRB.position;
-					float y15 = (position.y = num3);
-					Vector3 vector7 = (myMainTankLogic.myRB.position = position);
+					position.y = 0f;
+					myMainTankLogic.myRB.position = position;
 				}
 				else
 				{
@@ -1258,29 +1231,25 @@ public class GameLogic : MonoBehaviour
 						{
 							// Lasers run every frame but only while the player is visible and able
 							// to drive. Otherwise the beam is collapsed and the sound stopped.
-							if ((bool)ll.myTarget && (bool)ll.myShootFrom && GameManager.opt_gameDifficulty > 0)
+							if (ll.myTarget && ll.myShootFrom && GameManager.opt_gameDifficulty > 0)
 							{
 								relativePosTM2 = ll.myTarget.position - ll.myShootFrom.position;
 								relativePosTM2.y = 0f;
 								rotationTM2 = Quaternion.LookRotation(relativePosTM2);
 								ll.myShootFrom.rotation = Quaternion.Lerp(ll.myShootFrom.rotation, rotationTM2, Time.deltaTime * rotSpeed);
 								ll.myLaser.LookAt(ll.myTarget);
-								float num3 = 0f;
 								Vector3 localEulerAngles = ll.myLaser.localEulerAngles;
-								float y12 = (localEulerAngles.z = num3);
-								Vector3 vector4 = (ll.myLaser.localEulerAngles = localEulerAngles);
-								float num4 = num3;
+								localEulerAngles.z = 0f;
+								ll.myLaser.localEulerAngles = localEulerAngles;
 								Vector3 localEulerAngles2 = ll.myLaser.localEulerAngles;
-								float y13 = (localEulerAngles2.y = num4);
-								Vector3 vector6 = (ll.myLaser.localEulerAngles = localEulerAngles2);
-								float num5 = 0f;
+								localEulerAngles2.y = 0f;
+								ll.myLaser.localEulerAngles = localEulerAngles2;
 								Vector3 eulerAngles = ll.myShootFrom.eulerAngles;
-								float y14 = (eulerAngles.z = num5);
-								Vector3 vector8 = (ll.myShootFrom.eulerAngles = eulerAngles);
-								float num6 = num5;
+								eulerAngles.z = 0f;
+								ll.myShootFrom.eulerAngles = eulerAngles;
 								Vector3 eulerAngles2 = ll.myShootFrom.eulerAngles;
-								float y15 = (eulerAngles2.x = num6);
-								Vector3 vector10 = (ll.myShootFrom.eulerAngles = eulerAngles2);
+								eulerAngles2.x = 0f;
+								ll.myShootFrom.eulerAngles = eulerAngles2;
 								if (Time.fixedTime > ll.nextFire)
 								{
 									Dist = Vector3.Distance(ll.myShootFrom.position, myMainTank.position);
@@ -1294,10 +1263,9 @@ public class GameLogic : MonoBehaviour
 											// drains and the beam length is set to the distance
 											// (negative z scale). Damage is applied every frame.
 											ll.myLaserLife = ll.myLaserLife - Time.deltaTime;
-											float num7 = Dist * -1;
 											Vector3 localScale = ll.myLaser.localScale;
-											float y16 = (localScale.z = num7);
-											Vector3 vector12 = (ll.myLaser.localScale = localScale);
+											localScale.z = -Dist;
+											ll.myLaser.localScale = localScale;
 											ll.myTarget.gameObject.SendMessage("ApplyDamageLaser", ll.myDamageAmount);
 											if (!ll.myAudio.isPlaying)
 											{
@@ -1308,10 +1276,9 @@ public class GameLogic : MonoBehaviour
 										{
 											// Once the beam is blocked or spent, it collapses, the
 											// cooldown restarts and its life refills.
-											float num8 = 0f;
 											Vector3 localScale2 = ll.myLaser.localScale;
-											float y17 = (localScale2.z = num8);
-											Vector3 vector14 = (ll.myLaser.localScale = localScale2);
+											localScale2.z = 0f;
+											ll.myLaser.localScale = localScale2;
 											ll.nextFire = Time.fixedTime + ll.nextFireUpdate;
 											ll.myLaserLife = ll.myDuration;
 											ll.myAudio.Stop();
@@ -1319,10 +1286,9 @@ public class GameLogic : MonoBehaviour
 									}
 									else
 									{
-										float num9 = 0f;
 										Vector3 localScale3 = ll.myLaser.localScale;
-										float y18 = (localScale3.z = num9);
-										Vector3 vector16 = (ll.myLaser.localScale = localScale3);
+										localScale3.z = 0f;
+										ll.myLaser.localScale = localScale3;
 										ll.nextFire = Time.fixedTime + ll.nextFireUpdate;
 										ll.myLaserLife = ll.myDuration;
 										ll.myAudio.Stop();
@@ -1332,21 +1298,20 @@ public class GameLogic : MonoBehaviour
 						}
 						else
 						{
-							int num10 = 0;
 							Vector3 localScale4 = ll.myLaser.localScale;
-							float y19 = (localScale4.z = num10);
-							Vector3 vector18 = (ll.myLaser.localScale = localScale4);
+							localScale4.z = 0f;
+							ll.myLaser.localScale = localScale4;
 							ll.myAudio.Stop();
 						}
 						c++;
 					}
 				}
-				if (myMainTankLogic.canDrive && (bool)myMainTankLogic.myFanLeft)
+				if (myMainTankLogic.canDrive && myMainTankLogic.myFanLeft)
 				{
 					// Fans spin at 10 degrees per frame plus 2160 × val per second, in opposite
 					// directions.
 					myMainTankLogic.myFanLeft.Rotate(0, 2160 * val * Time.deltaTime + 10, 0);
-					myMainTankLogic.myFanRight.Rotate(0, (2160 * val * Time.deltaTime + 10) * -1, 0);
+					myMainTankLogic.myFanRight.Rotate(0, -(2160 * val * Time.deltaTime + 10), 0);
 				}
 				if (step_cntr > step_cntr_max)
 				{
@@ -1361,35 +1326,30 @@ public class GameLogic : MonoBehaviour
 							{
 								enemyList.RemoveAt(n);
 							}
-							else if ((bool)el.myTarget && GameManager.opt_gameDifficulty > 0)
+							else if (el.myTarget && GameManager.opt_gameDifficulty > 0)
 							{
-								if ((bool)el.myTurret)
+								if (el.myTurret)
 								{
 									relativePosTM2 = el.myTarget.position - el.myTurret.position;
 									relativePosTM2.y = 0f;
 									rotationTM2 = Quaternion.LookRotation(relativePosTM2);
 									el.myTurret.rotation = Quaternion.Lerp(el.myTurret.rotation, rotationTM2, Time.deltaTime * rotSpeed);
 									el.myShoot.LookAt(el.myTarget);
-									float num11 = 0f;
 									Vector3 localEulerAngles3 = el.myShoot.localEulerAngles;
-									float y20 = (localEulerAngles3.z = num11);
-									Vector3 vector20 = (el.myShoot.localEulerAngles = localEulerAngles3);
-									float num12 = num11;
+									localEulerAngles3.z = 0f;
+									el.myShoot.localEulerAngles = localEulerAngles3;
 									Vector3 localEulerAngles4 = el.myShoot.localEulerAngles;
-									float y21 = (localEulerAngles4.y = num12);
-									Vector3 vector22 = (el.myShoot.localEulerAngles = localEulerAngles4);
-									float x2 = el.myShoot.localEulerAngles.x - 1f;
+									localEulerAngles4.y = 0f;
+									el.myShoot.localEulerAngles = localEulerAngles4;
 									Vector3 localEulerAngles5 = el.myShoot.localEulerAngles;
-									float y22 = (localEulerAngles5.x = x2);
-									Vector3 vector24 = (el.myShoot.localEulerAngles = localEulerAngles5);
-									float num13 = 0f;
+									localEulerAngles5.x = el.myShoot.localEulerAngles.x - 1f;
+									el.myShoot.localEulerAngles = localEulerAngles5;
 									Vector3 eulerAngles3 = el.myTurret.eulerAngles;
-									float y23 = (eulerAngles3.z = num13);
-									Vector3 vector26 = (el.myTurret.eulerAngles = eulerAngles3);
-									float num14 = num13;
+									eulerAngles3.z = 0f;
+									el.myTurret.eulerAngles = eulerAngles3;
 									Vector3 eulerAngles4 = el.myTurret.eulerAngles;
-									float y24 = (eulerAngles4.x = num14);
-									Vector3 vector28 = (el.myTurret.eulerAngles = eulerAngles4);
+									eulerAngles4.x = 0f;
+									el.myTurret.eulerAngles = eulerAngles4;
 								}
 								if (Time.fixedTime > el.nextFire)
 								{
@@ -1397,14 +1357,13 @@ public class GameLogic : MonoBehaviour
 									{
 										if (hit.transform.CompareTag("player"))
 										{
-											bullet = (Rigidbody)Instantiate(el.myProjectile, el.myShoot.position, el.myShoot.rotation);
-											Physics.IgnoreCollision((Collider)bullet.transform.collider, el.myCollider);
+											bullet = Instantiate(el.myProjectile, el.myShoot.position, el.myShoot.rotation);
+											Physics.IgnoreCollision(bullet.transform.collider, el.myCollider);
 											bt = bullet.transform;
-											float y25 = bt.rotation.y + UnityEngine.Random.Range(randTilt * -1, randTilt);
 											Quaternion rotation5 = bt.rotation;
-											float y26 = (rotation5.y = y25);
-											Quaternion quaternion5 = (bt.rotation = rotation5);
-											bullet.velocity = bt.forward * 100 + Vector3.up * -1;
+											rotation5.y = bt.rotation.y + UnityEngine.Random.Range(-randTilt, randTilt);
+											bt.rotation = rotation5;
+											bullet.velocity = bt.forward * 100 + -Vector3.up;
 											el.nextFire = Time.fixedTime + el.nextFireUpdate;
 										}
 									}
@@ -1450,7 +1409,7 @@ public class GameLogic : MonoBehaviour
 		runGameLogic = false;
 		myMainTankLogic.StartCoroutine_Auto(myMainTankLogic.shutDown());
 		messageBox.SetActiveRecursively(false);
-		if ((bool)mapBack)
+		if (mapBack)
 		{
 			mapBack.SetActiveRecursively(false);
 		}
