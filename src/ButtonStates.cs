@@ -13,12 +13,12 @@ public class ButtonStates : MonoBehaviour
 
 	public virtual void OnMouseEnter()
 	{
-		((Component)this).guiTexture.texture = over;
+		guiTexture.texture = over;
 	}
 
 	public virtual void OnMouseExit()
 	{
-		((Component)this).guiTexture.texture = normal;
+		guiTexture.texture = normal;
 	}
 
 	public virtual void Main()

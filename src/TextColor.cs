@@ -12,7 +12,7 @@ public class TextColor : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		((Component)this).guiText.material.color = col;
+		guiText.material.color = col;
 	}
 
 	public virtual void Main()

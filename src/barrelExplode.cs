@@ -52,10 +52,10 @@ public class barrelExplode : MonoBehaviour
 		{
 			amDead = true;
 			GameManager.killsBarrels = checked(GameManager.killsBarrels + 1);
-			float num = Vector3.Distance(myT.position, GameLogic.instance.myMainTank.position);
+			float dist = Vector3.Distance(myT.position, GameLogic.instance.myMainTank.position);
 			// Damage drops by 1 per 2 units of distance. For example, 60 at a distance of 30 gives
 			// 45, and 60 at a distance of 130 gives a negative value, which is not applied.
-			myDamageAmount = checked((int)((float)myDamageAmount - num / 2f));
+			myDamageAmount = checked((int)(myDamageAmount - dist / 2f));
 			if (myDamageAmount > 0)
 			{
 				GameLogic.instance.myMainTankLogic.ApplyDamage(myDamageAmount);

@@ -23,9 +23,8 @@ public class baseRings : MonoBehaviour
 		// The starting height is captured once and is the reference for both the rise limit and
 		// the reset.
 		pos = myT.position.y;
-		float y = 6.4122f;
 		Vector3 localScale = myT.localScale;
-		localScale.y = y;
+		localScale.y = 6.4122f;
 		myT.localScale = localScale;
 	}
 
@@ -33,25 +32,22 @@ public class baseRings : MonoBehaviour
 	{
 		if (myT.position.y < pos + 7f)
 		{
-			float y = myT.position.y + Time.deltaTime * 2;
 			Vector3 position = myT.position;
-			position.y = y;
+			position.y = myT.position.y + Time.deltaTime * 2;
 			myT.position = position;
 			// Scale falls at the rate the ring rises. From 6.4122 it reaches zero after about 3.2
 			// seconds, before the 3.5-second climb ends, so it is clamped at zero instead of going
 			// negative.
 			if (myT.localScale.y > 0f)
 			{
-				float y2 = myT.localScale.y - Time.deltaTime * 2;
 				Vector3 localScale = myT.localScale;
-				localScale.y = y2;
+				localScale.y = myT.localScale.y - Time.deltaTime * 2;
 				myT.localScale = localScale;
 			}
 			else
 			{
-				float y3 = 0f;
 				Vector3 localScale2 = myT.localScale;
-				localScale2.y = y3;
+				localScale2.y = 0f;
 				myT.localScale = localScale2;
 			}
 		}
@@ -59,13 +55,11 @@ public class baseRings : MonoBehaviour
 		{
 			// Reset when the ring is 7 or more units above its start. Start height and scale are
 			// both restored.
-			float y4 = pos;
 			Vector3 position2 = myT.position;
-			position2.y = y4;
+			position2.y = pos;
 			myT.position = position2;
-			float y5 = 6.4122f;
 			Vector3 localScale3 = myT.localScale;
-			localScale3.y = y5;
+			localScale3.y = 6.4122f;
 			myT.localScale = localScale3;
 		}
 	}

@@ -14,7 +14,7 @@ public class plasmaCollider : MonoBehaviour
 		{
 			// The message goes to the root, so the handler on the tank root receives it even when
 			// a child collider was hit.
-			other.transform.root.SendMessage("ApplyDamage", (object)checked(2 * GameManager.opt_gameDifficulty + 2));
+			other.transform.root.SendMessage("ApplyDamage", checked(2 * GameManager.opt_gameDifficulty + 2));
 		}
 	}
 

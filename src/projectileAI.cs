@@ -88,7 +88,7 @@ public class projectileAI : MonoBehaviour
 			}
 			// Enemy shells stay triggers for 0.05 s so they do not collide with the firing tank on
 			// spawn.
-			yield return (object)new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(0.05f);
 			myCollider.isTrigger = false;
 		}
 		// Unhit shells are removed after 4 seconds. For enemy shells this count starts after the
@@ -104,15 +104,15 @@ public class projectileAI : MonoBehaviour
 		if (!amHit)
 		{
 			amHit = true;
-			if ((audio != (UnityEngine.Object)null) && GameManager.instance.can_sfx())
+			if (audio != null && GameManager.instance.can_sfx())
 			{
 				audio.Play();
 			}
 			// Damage is sent to the hit object and its parents. A target without an ApplyDamage
 			// handler is not an error.
-			collision.gameObject.SendMessageUpwards("ApplyDamage", (object)myDamageAmount, SendMessageOptions.DontRequireReceiver);
+			collision.gameObject.SendMessageUpwards("ApplyDamage", myDamageAmount, SendMessageOptions.DontRequireReceiver);
 			string tag = collision.transform.tag;
-			if (myMissExplodeP != (UnityEngine.Object)null)
+			if (myMissExplodeP != null)
 			{
 				myMissExplodeP.emit = true;
 			}

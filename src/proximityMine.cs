@@ -35,10 +35,10 @@ public class proximityMine : MonoBehaviour
 	{
 		// The root tag is compared so a touch by any child collider of the player tank triggers
 		// the mine.
-		Transform transform = collision.transform.root;
-		if (transform.tag == "player")
+		Transform root = collision.transform.root;
+		if (root.tag == "player")
 		{
-			doBoom(transform);
+			doBoom(root);
 		}
 	}
 
@@ -63,17 +63,17 @@ public class proximityMine : MonoBehaviour
 			{
 				GameManager.playerScore = checked(GameManager.playerScore + 600);
 			}
-			GameLogic.instance.EM.SpawnExplosion(10, ((Component)this).transform.position, 0f);
+			GameLogic.instance.EM.SpawnExplosion(10, transform.position, 0f);
 			UnityEngine.Object.Destroy(gameObject);
 		}
 	}
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		Transform transform = other.transform.root;
-		if (transform.tag == "player")
+		Transform root = other.transform.root;
+		if (root.tag == "player")
 		{
-			doBoom(transform);
+			doBoom(root);
 		}
 	}
 
@@ -82,12 +82,12 @@ public class proximityMine : MonoBehaviour
 		if (!amDead)
 		{
 			amDead = true;
-			float num = Vector3.Distance(myT.position, col.position);
+			float dist = Vector3.Distance(myT.position, col.position);
 			// Damage drops by 1 per unit of distance to the player root. It is not floored at
 			// zero, so a far trigger can send a negative amount.
-			myDamageAmount = checked((int)((float)myDamageAmount - num));
-			((Component)col).gameObject.SendMessage("ApplyDamage", (object)myDamageAmount, SendMessageOptions.DontRequireReceiver);
-			GameLogic.instance.EM.SpawnExplosion(10, ((Component)this).transform.position, 0f);
+			myDamageAmount = checked((int)(myDamageAmount - dist));
+			col.gameObject.SendMessage("ApplyDamage", myDamageAmount, SendMessageOptions.DontRequireReceiver);
+			GameLogic.instance.EM.SpawnExplosion(10, transform.position, 0f);
 			UnityEngine.Object.Destroy(gameObject);
 		}
 	}

@@ -75,7 +75,7 @@ public class rocketAI : MonoBehaviour
 	{
 		// Starts as a trigger so it cannot collide with the launcher. Start makes it solid again
 		// after 1 second.
-		RuntimeServices.SetProperty(((Component)this).collider, "isTrigger", (object)true);
+		RuntimeServices.SetProperty(collider, "isTrigger", true);
 		int gameDifficulty = GameManager.opt_gameDifficulty;
 		// Lower difficulty gives stronger rockets: 120, 120, 100 and 80. The tank bonus is then
 		// added, for example tank 2 on difficulty 2 gives 110.
@@ -109,7 +109,7 @@ public class rocketAI : MonoBehaviour
 			myDamageAmount = checked(myDamageAmount + 2);
 		}
 		// The rocket is registered in a shared list, and nothing in this script removes it.
-		GameLogic.instance.rocketList.Add((object)this);
+		GameLogic.instance.rocketList.Add(this);
 		reTargetCount = 0;
 		rotAmount = 4f;
 	}
@@ -118,10 +118,10 @@ public class rocketAI : MonoBehaviour
 	{
 		// Speed is scaled by the fixed step, as GameLogic does each step, so the launch speed does
 		// not depend on the frame rate.
-		myRB.velocity = ((Component)this).transform.forward * Time.fixedDeltaTime * (float)mySpeed;
+		myRB.velocity = transform.forward * Time.fixedDeltaTime * mySpeed;
 		obtainNewTarget();
-		yield return (object)new WaitForSeconds((float)1);
-		RuntimeServices.SetProperty(((Component)this).collider, "isTrigger", (object)false);
+		yield return new WaitForSeconds(1f);
+		RuntimeServices.SetProperty(collider, "isTrigger", false);
 		yield break;
 	}
 
@@ -132,16 +132,15 @@ public class rocketAI : MonoBehaviour
 	/// </summary>
 	public virtual void obtainNewTarget()
 	{
-		float num = 9999f;
-		Transform transform = null;
-		Collider[] array = Physics.OverlapSphere(myRB.position, myRadius, myLayerMask.value);
+		float nearest = 9999f;
+		Transform closest = null;
+		Collider[] colliders = Physics.OverlapSphere(myRB.position, myRadius, myLayerMask.value);
 		myTP = myT.position;
-		Collider[] array2 = array;
-		for (int i = 0; i < array2.Length; i = checked(i + 1))
+		for (int i = 0; i < colliders.Length; i = checked(i + 1))
 		{
-			if (!array2[i].CompareTag("enemyMine"))
+			if (!colliders[i].CompareTag("enemyMine"))
 			{
-				ht = array2[i].transform.position;
+				ht = colliders[i].transform.position;
 				// The aim point is 4 units above the collider's pivot.
 				ht.y += 4f;
 				targetDir = myTP - ht;
@@ -160,17 +159,17 @@ public class rocketAI : MonoBehaviour
 						continue;
 					}
 					dist = Vector3.Distance(ht, myTP);
-					if (dist < num)
+					if (dist < nearest)
 					{
-						num = dist;
-						transform = array2[i].transform;
+						nearest = dist;
+						closest = colliders[i].transform;
 					}
 				}
 			}
 		}
-		if (transform != (UnityEngine.Object)null)
+		if (closest != null)
 		{
-			myTarget = transform;
+			myTarget = closest;
 			// rotTimer is reset only when a new target is actually found.
 			rotTimer = 4f;
 		}
@@ -178,32 +177,32 @@ public class rocketAI : MonoBehaviour
 
 	public virtual void killMe()
 	{
-		GameLogic.instance.EM.SpawnExplosion(11, ((Component)this).transform.position, 0f);
+		GameLogic.instance.EM.SpawnExplosion(11, transform.position, 0f);
 		UnityEngine.Object.Destroy(gameObject);
 	}
 
 	public virtual void OnCollisionEnter(Collision collision)
 	{
-		Transform transform = collision.transform;
+		Transform hit = collision.transform;
 		// The trail stops emitting and is detached so it can fade after the rocket is destroyed.
 		myTrail.emit = false;
 		myT.DetachChildren();
 		// Tags are read from the collider hit, not from its root. A contact with any other tag
 		// leaves the rocket alive.
-		if (transform.CompareTag("level"))
+		if (hit.CompareTag("level"))
 		{
 			killMe();
 		}
-		else if (transform.CompareTag("player"))
+		else if (hit.CompareTag("player"))
 		{
 			GameLogic.instance.EM.SpawnExplosion(6, myT.position, 0f);
-			collision.gameObject.SendMessage("ApplyDamage", (object)myDamageAmount, SendMessageOptions.DontRequireReceiver);
+			collision.gameObject.SendMessage("ApplyDamage", myDamageAmount, SendMessageOptions.DontRequireReceiver);
 			UnityEngine.Object.Destroy(gameObject);
 		}
-		else if (transform.CompareTag("enemy"))
+		else if (hit.CompareTag("enemy"))
 		{
 			GameLogic.instance.EM.SpawnExplosion(6, myT.position, 0f);
-			collision.gameObject.SendMessage("ApplyDamage", (object)myDamageAmount, SendMessageOptions.DontRequireReceiver);
+			collision.gameObject.SendMessage("ApplyDamage", myDamageAmount, SendMessageOptions.DontRequireReceiver);
 			GameManager.playerHits = checked(GameManager.playerHits + 1);
 			if (GameManager.opt_gameDifficulty == 1)
 			{
@@ -219,10 +218,10 @@ public class rocketAI : MonoBehaviour
 			}
 			UnityEngine.Object.Destroy(gameObject);
 		}
-		else if (transform.CompareTag("enemyTank"))
+		else if (hit.CompareTag("enemyTank"))
 		{
 			GameLogic.instance.EM.SpawnExplosion(6, myT.position, 0f);
-			collision.gameObject.SendMessage("ApplyDamage", (object)myDamageAmount, SendMessageOptions.DontRequireReceiver);
+			collision.gameObject.SendMessage("ApplyDamage", myDamageAmount, SendMessageOptions.DontRequireReceiver);
 			GameManager.playerHits = checked(GameManager.playerHits + 1);
 			if (GameManager.opt_gameDifficulty == 1)
 			{
@@ -238,10 +237,10 @@ public class rocketAI : MonoBehaviour
 			}
 			UnityEngine.Object.Destroy(gameObject);
 		}
-		else if (transform.CompareTag("enemyMine"))
+		else if (hit.CompareTag("enemyMine"))
 		{
 			GameLogic.instance.EM.SpawnExplosion(6, myT.position, 0f);
-			collision.gameObject.SendMessage("ApplyDamage", (object)myDamageAmount, SendMessageOptions.DontRequireReceiver);
+			collision.gameObject.SendMessage("ApplyDamage", myDamageAmount, SendMessageOptions.DontRequireReceiver);
 			GameManager.playerHits = checked(GameManager.playerHits + 1);
 			if (GameManager.opt_gameDifficulty == 1)
 			{

@@ -11,9 +11,9 @@ public class soundController : MonoBehaviour
 	{
 		if (GameManager.instance.can_sfx())
 		{
-			if (((Component)this).audio != (UnityEngine.Object)null)
+			if (audio != null)
 			{
-				((Component)this).audio.Play();
+				audio.Play();
 			}
 		}
 	}

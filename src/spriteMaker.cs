@@ -17,7 +17,7 @@ public class spriteMaker : MonoBehaviour
 	public virtual void Awake()
 	{
 		SM = (LinkedSpriteManager)GameObject.Find("_GameLogic").GetComponent("LinkedSpriteManager");
-		mySprite = checked(SM.AddSprite(((Component)this).gameObject, 6f, 6f, (int)uvLocation.x, (int)uvLocation.y, (int)uvLocation.z, (int)uvLocation.w, true));
+		mySprite = checked(SM.AddSprite(gameObject, 6f, 6f, (int)uvLocation.x, (int)uvLocation.y, (int)uvLocation.z, (int)uvLocation.w, true));
 	}
 
 	/// <summary>

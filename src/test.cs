@@ -21,13 +21,13 @@ public class test : MonoBehaviour
 	{
 		if (GamepadController.StateButton("Accel"))
 		{
-			print(RuntimeServices.op_Addition("Accelerating - ", (object)Time.frameCount));
+			print(RuntimeServices.op_Addition("Accelerating - ", Time.frameCount));
 		}
 		if (GamepadController.StateButton("Nitro"))
 		{
-			print(RuntimeServices.op_Addition("Pushed Nitro - ", (object)Time.frameCount));
+			print(RuntimeServices.op_Addition("Pushed Nitro - ", Time.frameCount));
 		}
-		print(RuntimeServices.op_Addition(RuntimeServices.op_Addition((object)GamepadController.joyLeft, " :: "), (object)GamepadController.joyRight));
+		print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GamepadController.joyLeft, " :: "), GamepadController.joyRight));
 	}
 
 	public virtual void Main()
