@@ -11,10 +11,9 @@ public class Barrier : MonoBehaviour {
 			// Each shard hit reduces the y scale by 0.1. Once the scale is 0.2 or less, the next
 			// hit destroys the barrier.
 			if (myT.localScale.y > 0.2f)  {
-				float	thisHeight = myT.localScale.y -0.1f ;
-				Vector3 dab = myT.localScale ;
-				dab.y =  thisHeight ;
-				myT.localScale = dab ;
+				Vector3 scale = myT.localScale ;
+				scale.y = myT.localScale.y -0.1f ;
+				myT.localScale = scale ;
 			} else Destroy(gameObject) ;
 			
 		}

@@ -16,11 +16,11 @@ public class explosionManager : MonoBehaviour {
 	public void SpawnExplosion (int id, Vector3 pos, float offset) {
 		currentDetonator = detonatorPrefabs[id];
 		pos.y = pos.y+offset ;
-    	GameObject bob = (GameObject)Instantiate(currentDetonator, pos, Quaternion.identity);
+    	GameObject explosion = Instantiate(currentDetonator, pos, Quaternion.identity);
     	
-    	((Detonator)bob.GetComponent("Detonator")).detail = detailLevel ;
+    	((Detonator)explosion.GetComponent("Detonator")).detail = detailLevel ;
     	
-    	Destroy(bob, explosionLife);
+    	Destroy(explosion, explosionLife);
     		
     }
 }
