@@ -90,7 +90,7 @@ public class EnemyTankLogic : MonoBehaviour {
 		
 		if (GameManager.opt_gameDifficulty == 3) {
 			// Hard doubles health: 50 becomes 100.
-			myHealth = (int)myHealth*2;
+			myHealth = myHealth*2;
 			nextFireUpdate = 2f;
 			nextBombUpdate = 4f;
 			nextBomb = 4f;
@@ -248,7 +248,7 @@ public class EnemyTankLogic : MonoBehaviour {
 	public void dropBomb () {
 		Vector3 bombPos = myT.position;
 		bombPos.y = 2f;
-		Transform tempt = (Transform)(Instantiate (myBomb, bombPos, Quaternion.identity));
+		Transform tempt = Instantiate (myBomb, bombPos, Quaternion.identity);
 		// RequireReceiver logs an error if the bomb has no ignoreMe handler; the bomb is handed
 		// our collider.
 		tempt.gameObject.SendMessage("ignoreMe", myCollider, SendMessageOptions.RequireReceiver);

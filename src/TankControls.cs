@@ -126,10 +126,10 @@ public class TankControls : MonoBehaviour{
 		myMuzzleLight.enabled = true;
 		myAnimation.Play();
 		// Keeps the shell from hitting the tank that fired it.
-		Physics.IgnoreCollision(((Collider)instantiatedProjectile.collider), myCollider);
+		Physics.IgnoreCollision(instantiatedProjectile.collider, myCollider);
 		// Launch speed is 150 plus the tank's absolute z velocity, with a small downward push of
 		// 1.3. For example, z = -10 gives 160 forward.
-		instantiatedProjectile.AddForce(instantiatedProjectile.transform.forward*(150 + Mathf.Abs(myRB.velocity.z))+Vector3.up*(1.3f*-1), ForceMode.Impulse);
+		instantiatedProjectile.AddForce(instantiatedProjectile.transform.forward*(150 + Mathf.Abs(myRB.velocity.z))+Vector3.up*-1.3f, ForceMode.Impulse);
 		GameManager.playerAmmo--;
 		GameManager.playerShots++;
 		// Below 1 the HUD shows empty, and below 20 it shows low. The low-ammo voice plays once
@@ -155,7 +155,7 @@ public class TankControls : MonoBehaviour{
 	public void fireRocket(){
         instantiatedProjectileR=Instantiate(myRocket, myRocketShootFrom.position, myRocketShootFrom.rotation);
 		GameManager.instance.AudioList.PlayClip("fireMissile");
-		Physics.IgnoreCollision(((Collider)instantiatedProjectileR.collider), myCollider);
+		Physics.IgnoreCollision(instantiatedProjectileR.collider, myCollider);
 		GameManager.playerRockets--;
 		GameManager.playerShots++;
 		if (GameManager.playerRockets<1) GameLogic.instance.StartCoroutine(GameLogic.instance.swapRocketSP("off"));
@@ -179,7 +179,7 @@ public class TankControls : MonoBehaviour{
 			cameraPivotFull.localPosition=new Vector3(cameraPivotFull.localPosition.x, cameraPivotFull.localPosition.y, 0);
 			// Zeroes the pivot's y rotation component so first person looks straight along the
 			// tank.
-			cameraPivotFull.localRotation=new Quaternion(cameraPivotFull.localRotation.x, (float)0, cameraPivotFull.localRotation.z, cameraPivotFull.localRotation.w);
+			cameraPivotFull.localRotation=new Quaternion(cameraPivotFull.localRotation.x, 0, cameraPivotFull.localRotation.z, cameraPivotFull.localRotation.w);
 			mySight.active=false;
 			crosshair.active=true;
 			tiltAmount=0.1f;
@@ -510,11 +510,11 @@ public class TankControls : MonoBehaviour{
 		}
 		while (multi>0){
 			multi-=Time.deltaTime;
-			tempV1=start.y + Random.Range(multi * -1, multi);
+			tempV1=start.y + Random.Range(-multi, multi);
 			tempV3=cameraPivotFull.localPosition;
 			tempV3.y=tempV1;
 			cameraPivotFull.localPosition=tempV3;
-			tempV1=start.x + Random.Range(multi * -1, multi);
+			tempV1=start.x + Random.Range(-multi, multi);
 			tempV3=cameraPivotFull.localPosition;
 			tempV3.x=tempV1;
 			cameraPivotFull.localPosition=tempV3;
@@ -555,11 +555,11 @@ public class TankControls : MonoBehaviour{
             newPos=myT.position;
             // Landing centre is clamped to x in -250..250 and z in -255..250, so a tank that died
             // near the edge still scatters flags around a point inside those bounds.
-            newPos.x=Mathf.Clamp(newPos.x, 250 * -1, 250);
-            newPos.z=Mathf.Clamp(newPos.z, 255 * -1, 250);
+            newPos.x=Mathf.Clamp(newPos.x, -250, 250);
+            newPos.z=Mathf.Clamp(newPos.z, -255, 250);
             // Rays start 55 above the tank and are 70 long, so they reach 15 below the tank's
             // height. Each flag is set at the height its ray hit.
-            velY=(float)(myT.position.y+55);
+            velY=myT.position.y+55;
             fpoint=null;
             for (loop=1;loop<=flagsCollected;loop++){
             
@@ -571,7 +571,7 @@ public class TankControls : MonoBehaviour{
                     if (Physics.Raycast((new Vector3(newPos.x+pos.x, velY, newPos.z+pos.y)), -Vector3.up, out hit, 70) && hit.transform.CompareTag("level")){//if it's over the level
                         fpoint=Instantiate(GameLogic.packageFlag, new Vector3(newPos.x+pos.x, velY, newPos.z+pos.y), Quaternion.identity) as Transform;//release the package
                         newPos=fpoint.position;
-                        newPos.y=(float)(hit.point.y);//the height of the point that it hit
+                        newPos.y=hit.point.y;//the height of the point that it hit
                         fpoint.position=newPos;
                         GameManager.numPackages++;//increment the number of packages to complete the level.
                         break;
