@@ -38,30 +38,19 @@ public class GameGUI : MonoBehaviour
 	
 	public void OnGUI()
 	{
-		float alpha;
 		Color color;
-		float alpha2;
-		Color color2;
-		float alpha22;
-		Color color22;
-		float alpha23;
-		Color color23;
-		float alpha24;
-		Color color24;
 		if (GameManager.paused)
 		{
 			GUI.skin = GameManager.instance.guiSkin;
-			alpha = 0.5f;
 			color = GUI.color;
-			color.a = alpha;
+			color.a = 0.5f;
 			GUI.color = color;
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), black_box);
 			// GUI.color persists between draw calls, so alpha must go back to 1. Otherwise the
 			// pause image and buttons would stay half transparent.
-			alpha2 = 1.0f;
-			color2 = GUI.color;
-			color2.a = alpha2;
-			GUI.color = color2;
+			color = GUI.color;
+			color.a = 1.0f;
+			GUI.color = color;
 			// The 415x133 panel is centred using integer division. For example, 415/2 gives 207.
 			GUI.BeginGroup(new Rect((Screen.width / 2) - (415 / 2), (Screen.height / 2) - (133 / 2), 415, 133));
 			GUI.DrawTexture(new Rect(0, 0, 415, 133), pause_image);
@@ -111,15 +100,13 @@ public class GameGUI : MonoBehaviour
 				GUI.DrawTexture(new Rect(0, 0, 585, 260), backUI);
 				// The count is padded to two digits, so 7 shows as "07".
 				GUI.Label(new Rect(37, 40, 60, 30), string.Format("{0,2:00}",(GameLogic.instance.startPackages - GameManager.numPackages)), "uiSmall");
-				alpha22 = 0.5f;
-				color22 = GUI.color;
-				color22.a = alpha22;
-				GUI.color = color22;
+				color = GUI.color;
+				color.a = 0.5f;
+				GUI.color = color;
 				GUI.Label(new Rect(37, 53, 60, 30), "of", "uiSmaller");
-				alpha23 = 1.0f;
-				color23 = GUI.color;
-				color23.a = alpha23;
-				GUI.color = color23;
+				color = GUI.color;
+				color.a = 1.0f;
+				GUI.color = color;
 				GUI.Label(new Rect(37, 62, 60, 30), string.Format("{0,2:00}",(GameLogic.instance.startPackages)), "uiSmall");
 				// Each icon index must lie within its array, or drawing throws.
 				GUI.DrawTexture(new Rect(19, 19, 36, 48), flagIcons[GameLogic.instance.flagNum]);
@@ -146,10 +133,9 @@ public class GameGUI : MonoBehaviour
 		// This is drawn last so the fade covers every panel drawn above it, paused or not.
 		if (fadeToBlack > 0.0f)
 		{
-			alpha24 = fadeToBlack;
-			color24 = GUI.color;
-			color24.a = alpha24;
-			GUI.color = color24;
+			color = GUI.color;
+			color.a = fadeToBlack;
+			GUI.color = color;
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), black_box);
 		}
 	}

@@ -173,7 +173,7 @@ public class MenuGUI : MonoBehaviour {
 		}
 		
 		if(GameManager.showTrophy)
-			yo = Screen.height * -1;
+			yo = -Screen.height;
 	}
 	
 	public void Start(){
@@ -537,6 +537,7 @@ public class MenuGUI : MonoBehaviour {
 	}
 	
 	public void OnGUI(){
+		Color color;
 		GUI.skin = GameManager.instance.guiSkin;
 		
 		GUI.BeginGroup(new Rect (0,Screen.height+yo,Screen.width,Screen.height));
@@ -693,10 +694,9 @@ public class MenuGUI : MonoBehaviour {
 				GUI.EndGroup();
 			
 				if(GameManager.demo){
-					var sa = 0.5f;
-					var aaa = GUI.color;
-					aaa.a = sa;
-					GUI.color = aaa;
+					color = GUI.color;
+					color.a = 0.5f;
+					GUI.color = color;
 					GUI.Label(new Rect(57,405,526,32),"ranks not available in demo","demo");
 				}
 			}else{
@@ -806,10 +806,9 @@ public class MenuGUI : MonoBehaviour {
 			}
 			
 			if(GameManager.demo){
-				var s = 0.5f;
-				var aa = GUI.color;
-				aa.a = s;
-				GUI.color = aa;
+				color = GUI.color;
+				color.a = 0.5f;
+				GUI.color = color;
 				GUI.Label(new Rect(57,410,526,32),"scores not saved between sessions in demo","demo");
 			}
 		} else if(GameManager.globalscores){
@@ -1093,18 +1092,16 @@ public class MenuGUI : MonoBehaviour {
 		GUI.BeginGroup(new Rect (Screen.width/2 - 320, Screen.height/2 - 240,640,480));
 		
 		if(mLogic.download && !GameManager.steam){
-			var sa = messageFlasher;
-			var aaa = GUI.color;
-			aaa.a = sa;
-			GUI.color = aaa;
+			color = GUI.color;
+			color.a = messageFlasher;
+			GUI.color = color;
 			
 			if(GUI.Button(new Rect(120,440,400,32), "New Version "+mLogic.ver+" Available!"))
 				Application.OpenURL("http://games.example/hypertankz.aspx");
 				
-			var sa2 = 1.0f;
-			var aaa2 = GUI.color;
-			aaa2.a = sa2;
-			GUI.color = aaa2;
+			color = GUI.color;
+			color.a = 1.0f;
+			GUI.color = color;
 		}else{
 			if(GameManager.steam){
 				GUI.Label(new Rect(120,440,400,25),"HyperTankz (Steam Edition Beta) v"+GameManager.version+" © 2010 Quamelin Pty Ltd.","uiTiny");
@@ -1169,23 +1166,20 @@ public class MenuGUI : MonoBehaviour {
 		
 		GUI.BeginGroup(new Rect (Screen.width/2 - 280, Screen.height/2 - 260,540,480));
 		
-		var cb = messageFlasher;
-		var dc = GUI.color;
-		dc.a = cb;
-		GUI.color = dc;
+		color = GUI.color;
+		color.a = messageFlasher;
+		GUI.color = color;
 		GUI.Label(new Rect(0,460,540,25),"SELECT GAME MODE AND CLICK NEXT","uiMedium");
 		
 		//ui
 		
-		var ad = 1.0f;
-		var fg = GUI.color;
-		fg.a = ad;
-		GUI.color = fg;
+		color = GUI.color;
+		color.a = 1.0f;
+		GUI.color = color;
 		
-		var bh = 1.0f;
-		var gh = GUI.color;
-		gh.a = bh;
-		GUI.color = gh;
+		color = GUI.color;
+		color.a = 1.0f;
+		GUI.color = color;
 		
 		GUI.Label(new Rect(100,412,170,38),modes[GameManager.opt_gameMode],"boxLeft");
 		GUI.DrawTexture(new Rect(67,130,415,189),gamemode_frame[GameManager.opt_gameMode]);
@@ -1232,22 +1226,19 @@ public class MenuGUI : MonoBehaviour {
 		
 		GUI.BeginGroup(new Rect (Screen.width/2 - 280, Screen.height/2 - 260,540,480));
 		
-		var cd = messageFlasher;
-		var gf = GUI.color;
-		gf.a = cd;
-		GUI.color = gf;
+		color = GUI.color;
+		color.a = messageFlasher;
+		GUI.color = color;
 		GUI.Label(new Rect(0,460,540,25),"SELECT GAME SETTINGS AND CLICK NEXT","uiMedium");
 		
 		//ui
-		var ca = 1.0f;
-		var ef = GUI.color;
-		ef.a = ca;
-		GUI.color = ef;
+		color = GUI.color;
+		color.a = 1.0f;
+		GUI.color = color;
 		
-		var cc = 1.0f;
-		var hg = GUI.color;
-		hg.a = cc;
-		GUI.color = hg;
+		color = GUI.color;
+		color.a = 1.0f;
+		GUI.color = color;
 	
 		GUI.enabled = !(GameManager.demo && GameManager.opt_tankSelection > 0);
 		GUI.Label(new Rect(100,322,170,38),tanks[GameManager.opt_tankSelection],"boxLeft");
@@ -1422,17 +1413,15 @@ public class MenuGUI : MonoBehaviour {
 		
 		GUI.BeginGroup(new Rect (Screen.width/2 - 330, Screen.height/2 - 260,640,480));
 		
-		var cf = messageFlasher;
-		var eg = GUI.color;
-		eg.a = cf;
-		GUI.color = eg;
+		color = GUI.color;
+		color.a = messageFlasher;
+		GUI.color = color;
 		GUI.Label(new Rect(0,460,640,25),"CLICK LEVEL ARENA TO BEGIN","uiMedium");
 		
 		//ui
-		var cg = 1.0f;
-		var fh = GUI.color;
-		fh.a = cg;
-		GUI.color = fh;
+		color = GUI.color;
+		color.a = 1.0f;
+		GUI.color = color;
 		
 		if(chooseSubLevel){
 			if(GameManager.opt_areaSelection < 99){
@@ -1461,10 +1450,9 @@ public class MenuGUI : MonoBehaviour {
 					if(GUI.Button(new Rect(148,230,116,116),thumbs_locked[1],"empty")){
 						//do nothing
 					}
-					var oa = 0.5f;
-					var ma = GUI.color;
-					ma.a = oa;
-					GUI.color = ma;
+					color = GUI.color;
+					color.a = 0.5f;
+					GUI.color = color;
 					
 					if(GameManager.demo){
 						GUI.Label(new Rect(148,350,116,80),"NOT IN\nDEMO","demo");
@@ -1476,10 +1464,9 @@ public class MenuGUI : MonoBehaviour {
 				
 				//col 3
 
-				var ea = 1.0f;
-				var ba = GUI.color;
-				ba.a = ea;
-				GUI.color = ba;
+				color = GUI.color;
+				color.a = 1.0f;
+				GUI.color = color;
 				
 				if(unlocked[3]){
 					if(GUI.Button(new Rect(270,230,116,116),thumbs[2],"arena")){
@@ -1492,10 +1479,9 @@ public class MenuGUI : MonoBehaviour {
 						//do nothing
 					}
 					
-					var oc = 0.5f;
-					var ga = GUI.color;
-					ga.a = oc;
-					GUI.color = ga;
+					color = GUI.color;
+					color.a = 0.5f;
+					GUI.color = color;
 					if(GameManager.demo){
 						GUI.Label(new Rect(270,350,116,80),"NOT IN\nDEMO","demo");
 					}else{
@@ -1505,10 +1491,9 @@ public class MenuGUI : MonoBehaviour {
 				
 				//col 4
 				
-				var ec = 1.0f;
-				var ja = GUI.color;
-				ja.a = ec;
-				GUI.color = ja;
+				color = GUI.color;
+				color.a = 1.0f;
+				GUI.color = color;
 				
 				if(unlocked[4]){
 					if(GUI.Button(new Rect(392,230,116,116),thumbs[3],"arena")){
@@ -1521,10 +1506,9 @@ public class MenuGUI : MonoBehaviour {
 						//do nothing
 					}
 					
-					var oe = 0.5f;
-					var ia = GUI.color;
-					ia.a = oe;
-					GUI.color = ia;
+					color = GUI.color;
+					color.a = 0.5f;
+					GUI.color = color;
 					if(GameManager.demo){
 						GUI.Label(new Rect(392,350,116,80),"NOT IN\nDEMO","demo");
 					}else{
@@ -1534,10 +1518,9 @@ public class MenuGUI : MonoBehaviour {
 				
 				//col 5
 				
-				var ee = 1.0f;
-				var da = GUI.color;
-				da.a = ee;
-				GUI.color = da;
+				color = GUI.color;
+				color.a = 1.0f;
+				GUI.color = color;
 				
 				if(unlocked[5]){
 					if(GUI.Button(new Rect(514,230,116,116),thumbs[4],"arena")){
@@ -1550,10 +1533,9 @@ public class MenuGUI : MonoBehaviour {
 						//do nothing
 					}
 					
-					var og = 0.5f;
-					var oa = GUI.color;
-					oa.a = og;
-					GUI.color = oa;
+					color = GUI.color;
+					color.a = 0.5f;
+					GUI.color = color;
 					if(GameManager.demo){
 						GUI.Label(new Rect(514,350,116,80),"NOT IN\nDEMO","demo");
 					}else{
@@ -1561,10 +1543,9 @@ public class MenuGUI : MonoBehaviour {
 					}
 				}
 				
-				var ki = 1.0f;
-				var ua = GUI.color;
-				ua.a = ki;
-				GUI.color = ua;
+				color = GUI.color;
+				color.a = 1.0f;
+				GUI.color = color;
 				
 				//back
 				
@@ -1581,9 +1562,9 @@ public class MenuGUI : MonoBehaviour {
 		
 		//####################################################################################
 		if(fadeToBlack > 0){
-			var fb = GUI.color;
-			fb.a = fadeToBlack;
-			GUI.color = fb;
+			color = GUI.color;
+			color.a = fadeToBlack;
+			GUI.color = color;
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),black_box);
 		}
 		//####################################################################################
