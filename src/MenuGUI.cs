@@ -266,41 +266,36 @@ public class MenuGUI : MonoBehaviour {
 	
 	public IEnumerator cameraDown(){
 		while(myCamera.position.y > 4.5f){
-			var nY = myCamera.position.y - Time.deltaTime*5;
 			var cPos = myCamera.position;
-			cPos.y = nY;
+			cPos.y = myCamera.position.y - Time.deltaTime*5;
 			myCamera.position = cPos;
 			
 			yield return null;
 		}
 		
-		var fY = 4.5f;
 		var fPos = myCamera.position;
-		fPos.y = fY;
+		fPos.y = 4.5f;
 		myCamera.position = fPos;
 	}
 	
 	public IEnumerator cameraUp(){
 		while(myCamera.position.y < 5.82f){
-			var nY = myCamera.position.y + Time.deltaTime*5;
 			var cPos = myCamera.position;
-			cPos.y = nY;
+			cPos.y = myCamera.position.y + Time.deltaTime*5;
 			myCamera.position = cPos;
 			
 			yield return null;
 		}
 		
-		var fY = 5.82f;
 		var fPos = myCamera.position;
-		fPos.y = fY;
+		fPos.y = 5.82f;
 		myCamera.position = fPos;
 	}
 	
 	public IEnumerator cameraRoll(){
 		while(myCamera.eulerAngles.x < 80.0f){
-			var nX = myCamera.eulerAngles.x + Time.deltaTime*10;
 			var cRot = myCamera.eulerAngles;
-			cRot.x = nX;
+			cRot.x = myCamera.eulerAngles.x + Time.deltaTime*10;
 			myCamera.eulerAngles = cRot;
 			
 			fadeToBlack = Mathf.Clamp(fadeToBlack + Time.deltaTime,0f,1f);
@@ -308,9 +303,8 @@ public class MenuGUI : MonoBehaviour {
 			yield return null;
 		}
 		
-		var fX = 80.0f;
 		var fRot = myCamera.eulerAngles;
-		fRot.x = fX;
+		fRot.x = 80.0f;
 		myCamera.eulerAngles = fRot;
 		
 		mLogic.backplane.active = false;
@@ -318,80 +312,68 @@ public class MenuGUI : MonoBehaviour {
 	
 	public IEnumerator levelSpinIn(){
 		while(levelAnim.transform.eulerAngles.y < 180){
-			var nY = levelAnim.transform.eulerAngles.y + Time.deltaTime*250;
 			var lRot = levelAnim.transform.eulerAngles;
-			lRot.y = nY;
+			lRot.y = levelAnim.transform.eulerAngles.y + Time.deltaTime*250;
 			levelAnim.transform.eulerAngles = lRot;
 			
 			if(levelAnim.transform.eulerAngles.x > 323){
-				var fY = levelAnim.transform.eulerAngles.x - Time.deltaTime*250;
 				var fRot = levelAnim.transform.eulerAngles;
-				fRot.x = fY;
+				fRot.x = levelAnim.transform.eulerAngles.x - Time.deltaTime*250;
 				levelAnim.transform.eulerAngles = fRot;
 			}
 		
 			yield return null;
 		}
 		
-		var tY = 180;
 		var tRot = levelAnim.transform.eulerAngles;
-		tRot.y = tY;
+		tRot.y = 180;
 		levelAnim.transform.eulerAngles = tRot;
 		
-		var tX = 323;
 		var uRot = levelAnim.transform.eulerAngles;
-		uRot.x = tX;
+		uRot.x = 323;
 		levelAnim.transform.eulerAngles = uRot;
 	}
 	
 	public IEnumerator levelSpinOut(){
 		while(levelAnim.transform.eulerAngles.y > 143.36f){
-			var nY = levelAnim.transform.eulerAngles.y - Time.deltaTime*250;
 			var lRot = levelAnim.transform.eulerAngles;
-			lRot.y = nY;
+			lRot.y = levelAnim.transform.eulerAngles.y - Time.deltaTime*250;
 			levelAnim.transform.eulerAngles = lRot;
 			
 			if(levelAnim.transform.eulerAngles.x < 350){
-				var fY = levelAnim.transform.eulerAngles.x + Time.deltaTime*250;
 				var fRot = levelAnim.transform.eulerAngles;
-				fRot.x = fY;
+				fRot.x = levelAnim.transform.eulerAngles.x + Time.deltaTime*250;
 				levelAnim.transform.eulerAngles = fRot;
 			}
 		
 			yield return null;
 		}
 		
-		var tY = 143.36f;
 		var tRot = levelAnim.transform.eulerAngles;
-		tRot.y = tY;
+		tRot.y = 143.36f;
 		levelAnim.transform.eulerAngles = tRot;
 		
-		var tX = 350;
 		var uRot = levelAnim.transform.eulerAngles;
-		uRot.x = tX;
+		uRot.x = 350;
 		levelAnim.transform.eulerAngles = uRot;
 	}
 	
 	public IEnumerator tankZoomUp(){
 		while(mLogic.tanksPivot.localScale.x < 0.8f){
-			var nSX = mLogic.tanksPivot.localScale.x + Time.deltaTime*3;
-			var sRot = mLogic.tanksPivot.localScale;
-			sRot.x = nSX;
-			mLogic.tanksPivot.localScale = sRot;
+			var scale = mLogic.tanksPivot.localScale;
+			scale.x = mLogic.tanksPivot.localScale.x + Time.deltaTime*3;
+			mLogic.tanksPivot.localScale = scale;
 			
-			var nSY = mLogic.tanksPivot.localScale.y + Time.deltaTime*3;
-			var ssRot = mLogic.tanksPivot.localScale;
-			ssRot.y = nSY;
-			mLogic.tanksPivot.localScale = ssRot;
+			scale = mLogic.tanksPivot.localScale;
+			scale.y = mLogic.tanksPivot.localScale.y + Time.deltaTime*3;
+			mLogic.tanksPivot.localScale = scale;
 			
-			var nSZ = mLogic.tanksPivot.localScale.z + Time.deltaTime*3;
-			var sssRot = mLogic.tanksPivot.localScale;
-			sssRot.z = nSZ;
-			mLogic.tanksPivot.localScale = sssRot;
+			scale = mLogic.tanksPivot.localScale;
+			scale.z = mLogic.tanksPivot.localScale.z + Time.deltaTime*3;
+			mLogic.tanksPivot.localScale = scale;
 			
-			var nX = Mathf.Lerp(mLogic.tanksPivot.position.x,2.839f,Time.deltaTime*25);
 			var ssPos = mLogic.tanksPivot.position;
-			ssPos.x = nX;
+			ssPos.x = Mathf.Lerp(mLogic.tanksPivot.position.x,2.839f,Time.deltaTime*25);
 			mLogic.tanksPivot.position = ssPos;
 			
 			yield return null;
@@ -399,32 +381,27 @@ public class MenuGUI : MonoBehaviour {
 		
 		mLogic.tanksPivot.localScale = new Vector3(0.8f,0.8f,0.8f);
 		
-		var nX2 = 2.839f;
 		var ssPos2 = mLogic.tanksPivot.position;
-		ssPos2.x = nX2;
+		ssPos2.x = 2.839f;
 		mLogic.tanksPivot.position = ssPos2;
 	}
 	
 	public IEnumerator tankZoomDown(){
 		while(mLogic.tanksPivot.localScale.x > 0.5f){
-			var nSX = mLogic.tanksPivot.localScale.x - Time.deltaTime*3;
-			var sRot = mLogic.tanksPivot.localScale;
-			sRot.x = nSX;
-			mLogic.tanksPivot.localScale = sRot;
+			var scale = mLogic.tanksPivot.localScale;
+			scale.x = mLogic.tanksPivot.localScale.x - Time.deltaTime*3;
+			mLogic.tanksPivot.localScale = scale;
 			
-			var nSY = mLogic.tanksPivot.localScale.y - Time.deltaTime*3;
-			var ssRot = mLogic.tanksPivot.localScale;
-			ssRot.y = nSY;
-			mLogic.tanksPivot.localScale = ssRot;
+			scale = mLogic.tanksPivot.localScale;
+			scale.y = mLogic.tanksPivot.localScale.y - Time.deltaTime*3;
+			mLogic.tanksPivot.localScale = scale;
 			
-			var nSZ = mLogic.tanksPivot.localScale.z - Time.deltaTime*3;
-			var sssRot = mLogic.tanksPivot.localScale;
-			sssRot.z = nSZ;
-			mLogic.tanksPivot.localScale = sssRot;
+			scale = mLogic.tanksPivot.localScale;
+			scale.z = mLogic.tanksPivot.localScale.z - Time.deltaTime*3;
+			mLogic.tanksPivot.localScale = scale;
 			
-			var nX = Mathf.Lerp(mLogic.tanksPivot.position.x,3.839f,Time.deltaTime*25);
 			var ssPos = mLogic.tanksPivot.position;
-			ssPos.x = nX;
+			ssPos.x = Mathf.Lerp(mLogic.tanksPivot.position.x,3.839f,Time.deltaTime*25);
 			mLogic.tanksPivot.position = ssPos;
 			
 			yield return null;
@@ -432,9 +409,8 @@ public class MenuGUI : MonoBehaviour {
 		
 		mLogic.tanksPivot.localScale = new Vector3(0.5f,0.5f,0.5f);
 		
-		var nX2 = 3.839f;
 		var ssPos2 = mLogic.tanksPivot.position;
-		ssPos2.x = nX2;
+		ssPos2.x = 3.839f;
 		mLogic.tanksPivot.position = ssPos2;
 	}
 	
@@ -1749,8 +1725,8 @@ public class MenuGUI : MonoBehaviour {
 				
 					var url = "http://games.example/tankz/post_score_desktop_10.asp";
 									
-					for(var shots=0;shots<=savesS.Length-1;shots++){
-						var sD = savesS[shots].Split("|"[0]);
+					for(var i=0;i<=savesS.Length-1;i++){
+						var sD = savesS[i].Split("|"[0]);
 						
 						if(sD.Length == 20){
 							nTimer = 0.0f;
@@ -1779,7 +1755,7 @@ public class MenuGUI : MonoBehaviour {
 
 							var www = new WWW(url,post);
 							
-							scoreSaveStatus = "saving local score #" + (shots + 1);
+							scoreSaveStatus = "saving local score #" + (i + 1);
 							
 							yield return new WaitForSeconds(0.5f);
 							
@@ -1790,14 +1766,14 @@ public class MenuGUI : MonoBehaviour {
 
 							if(www.isDone){
 								if(www.data.ToString() == "ok"){
-									scoreSaveStatus = "local score #" + (shots + 1) + " saved!";
+									scoreSaveStatus = "local score #" + (i + 1) + " saved!";
 									yield return new WaitForSeconds(0.5f);
 								}else{
-									GameManager.savedScores += savesS[shots] + "\n";
+									GameManager.savedScores += savesS[i] + "\n";
 								}
 							}else{
-								GameManager.savedScores += savesS[shots] + "\n";
-								scoreSaveStatus = "issue saving score #" + (shots + 1) + "!";
+								GameManager.savedScores += savesS[i] + "\n";
+								scoreSaveStatus = "issue saving score #" + (i + 1) + "!";
 								yield return new WaitForSeconds(1);
 							}
 							
