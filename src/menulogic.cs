@@ -76,29 +76,29 @@ public class MenuLogic : MonoBehaviour {
 		
 		// Each part is parsed with int.Parse, so a reply with a non-numeric part or with fewer
 		// parts than the local version throws and ends the coroutine.
-		string[] n = ww.data.Split("."[0]); 
-		string[] n2 =  GameManager.version.Split("."[0]) ;
+		string[] serverParts = ww.data.Split("."[0]); 
+		string[] localParts =  GameManager.version.Split("."[0]) ;
 		
 	
 		
-		if (n2.Length == 3 ){	
+		if (localParts.Length == 3 ){	
 			//search web data (ie. 1.0.3)
-			if (int.Parse(n[0])  > int.Parse(n2[0]) ) {
+			if (int.Parse(serverParts[0])  > int.Parse(localParts[0]) ) {
 				download = true ;
 				ver = ww.data.ToString() ;
-			} else if (int.Parse(n[0]) ==int.Parse(n2[0]) && int.Parse(n[1]) >  int.Parse(n2[1]) ) {
+			} else if (int.Parse(serverParts[0]) ==int.Parse(localParts[0]) && int.Parse(serverParts[1]) >  int.Parse(localParts[1]) ) {
 				download = true ;
 					ver = ww.data.ToString() ;
-			} else if (int.Parse(n[0]) ==int.Parse(n2[0]) && int.Parse(n[1]) ==  int.Parse(n2[1]) && int.Parse(n[2]) > int.Parse(n2[2]) ) {
+			} else if (int.Parse(serverParts[0]) ==int.Parse(localParts[0]) && int.Parse(serverParts[1]) ==  int.Parse(localParts[1]) && int.Parse(serverParts[2]) > int.Parse(localParts[2]) ) {
 				download = true ;
 					ver = ww.data.ToString() ;
 			}
 			
-			} else if (n2.Length == 2 ) {
-				if (int.Parse(n[0])  > int.Parse(n2[0]) ) {
+			} else if (localParts.Length == 2 ) {
+				if (int.Parse(serverParts[0])  > int.Parse(localParts[0]) ) {
 				download = true ;
 				ver = ww.data.ToString() ;
-				} else if (int.Parse(n[0]) ==int.Parse(n2[0]) && int.Parse(n[1]) >  int.Parse(n2[1]) ) {
+				} else if (int.Parse(serverParts[0]) ==int.Parse(localParts[0]) && int.Parse(serverParts[1]) >  int.Parse(localParts[1]) ) {
 				download = true ;
 					ver = ww.data.ToString() ;
 				}
@@ -163,14 +163,14 @@ public class MenuLogic : MonoBehaviour {
 		
 		firstLeft = !firstLeft ;
 		
-		int b = lastMiniTankNum ;
+		int pick = lastMiniTankNum ;
 		// Retries until a different index comes up, so with only one mini tank this never ends.
-		while(b == lastMiniTankNum) {
-			 b = Random.Range(0,miniTankz.Length) ;
+		while(pick == lastMiniTankNum) {
+			 pick = Random.Range(0,miniTankz.Length) ;
 			 yield return null;
 		}
 		
-		lastMiniTankNum = b ;
+		lastMiniTankNum = pick ;
 		
 		yield return new WaitForSeconds(Random.Range(1,3)) ;
 		
@@ -197,12 +197,12 @@ public class MenuLogic : MonoBehaviour {
 	public IEnumerator loadLevelNow() {
 		hideTanks() ;
 		yield return new WaitForSeconds(0.3f) ;
-		int b = GameManager.opt_levelSelection ;
+		int level = GameManager.opt_levelSelection ;
 		
-		if (b == 0) Application.LoadLevel("_Level_Grass_0"+GameManager.opt_areaSelection) ;
-		else if (b == 1) Application.LoadLevel("_Level_Ice_0"+GameManager.opt_areaSelection) ;
-		else if (b == 2) Application.LoadLevel("_Level_Desert_0"+GameManager.opt_areaSelection) ;
-		else if (b == 3) Application.LoadLevel("_Level_Camp_01") ;
+		if (level == 0) Application.LoadLevel("_Level_Grass_0"+GameManager.opt_areaSelection) ;
+		else if (level == 1) Application.LoadLevel("_Level_Ice_0"+GameManager.opt_areaSelection) ;
+		else if (level == 2) Application.LoadLevel("_Level_Desert_0"+GameManager.opt_areaSelection) ;
+		else if (level == 3) Application.LoadLevel("_Level_Camp_01") ;
 		
 	}
 	
