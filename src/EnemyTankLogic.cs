@@ -248,10 +248,10 @@ public class EnemyTankLogic : MonoBehaviour {
 	public void dropBomb () {
 		Vector3 bombPos = myT.position;
 		bombPos.y = 2f;
-		Transform tempt = Instantiate (myBomb, bombPos, Quaternion.identity);
+		Transform bomb = Instantiate (myBomb, bombPos, Quaternion.identity);
 		// RequireReceiver logs an error if the bomb has no ignoreMe handler; the bomb is handed
 		// our collider.
-		tempt.gameObject.SendMessage("ignoreMe", myCollider, SendMessageOptions.RequireReceiver);
+		bomb.gameObject.SendMessage("ignoreMe", myCollider, SendMessageOptions.RequireReceiver);
 		numBombs -= 1;
 		// Bomb spacing counts from the drop time, on the fixed-step clock.
 		nextBomb = Time.fixedTime + nextBombUpdate;

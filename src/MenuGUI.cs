@@ -1856,7 +1856,6 @@ public class MenuGUI : MonoBehaviour {
 	}
 	
 	public string WhichScores(){
-		var all = String.Empty;
 		var filter = String.Format("num={0}&modeid={1}&diff={2}&level={3}&arena={4}&showmine=",filterNumber,GameManager.opt_filterGT,GameManager.opt_gameDifficulty,filterLevel,filterArena,GameManager.userid);
 		
 		if(GameManager.opt_filterHS){

@@ -362,15 +362,15 @@ public class TankControls : MonoBehaviour{
 		GameLogic.messageBox.SetActiveRecursively(false);
 	}
 	
-	private Transform colTag;
+	private Transform hitTransform;
 	
 	public void OnCollisionEnter (Collision collision){
-		colTag=collision.transform;
-		if (colTag.CompareTag ("level")){
+		hitTransform=collision.transform;
+		if (hitTransform.CompareTag ("level")){
 	    	airborne=false;
 			airTimer=0;
 		}
-		if (colTag.CompareTag ("enemy")){
+		if (hitTransform.CompareTag ("enemy")){
 			ApplyDamage(10);
 		}
 	}
@@ -547,7 +547,7 @@ public class TankControls : MonoBehaviour{
     public IEnumerator dropFlags(){
         Vector2 pos;
         Vector3 newPos;
-        float velY;
+        float rayHeight;
         Transform fpoint;
         RaycastHit hit;
         if (flagsCollected>0 && !GameManager.campaignMode){
@@ -559,7 +559,7 @@ public class TankControls : MonoBehaviour{
             newPos.z=Mathf.Clamp(newPos.z, -255, 250);
             // Rays start 55 above the tank and are 70 long, so they reach 15 below the tank's
             // height. Each flag is set at the height its ray hit.
-            velY=myT.position.y+55;
+            rayHeight=myT.position.y+55;
             fpoint=null;
             for (loop=1;loop<=flagsCollected;loop++){
             
@@ -568,8 +568,8 @@ public class TankControls : MonoBehaviour{
                 // level under that circle it keeps yielding.
                 while (true){//get a valid landing for this package.
                     pos=UnityEngine.Random.insideUnitCircle * 30;
-                    if (Physics.Raycast((new Vector3(newPos.x+pos.x, velY, newPos.z+pos.y)), -Vector3.up, out hit, 70) && hit.transform.CompareTag("level")){//if it's over the level
-                        fpoint=Instantiate(GameLogic.packageFlag, new Vector3(newPos.x+pos.x, velY, newPos.z+pos.y), Quaternion.identity) as Transform;//release the package
+                    if (Physics.Raycast(new Vector3(newPos.x+pos.x, rayHeight, newPos.z+pos.y), -Vector3.up, out hit, 70) && hit.transform.CompareTag("level")){//if it's over the level
+                        fpoint=Instantiate(GameLogic.packageFlag, new Vector3(newPos.x+pos.x, rayHeight, newPos.z+pos.y), Quaternion.identity);//release the package
                         newPos=fpoint.position;
                         newPos.y=hit.point.y;//the height of the point that it hit
                         fpoint.position=newPos;
