@@ -1153,10 +1153,6 @@ public class MenuGUI : MonoBehaviour {
 		color.a = 1.0f;
 		GUI.color = color;
 		
-		color = GUI.color;
-		color.a = 1.0f;
-		GUI.color = color;
-		
 		GUI.Label(new Rect(100,412,170,38),modes[GameManager.opt_gameMode],"boxLeft");
 		GUI.DrawTexture(new Rect(67,130,415,189),gamemode_frame[GameManager.opt_gameMode]);
 		
@@ -1208,10 +1204,6 @@ public class MenuGUI : MonoBehaviour {
 		GUI.Label(new Rect(0,460,540,25),"SELECT GAME SETTINGS AND CLICK NEXT","uiMedium");
 		
 		//ui
-		color = GUI.color;
-		color.a = 1.0f;
-		GUI.color = color;
-		
 		color = GUI.color;
 		color.a = 1.0f;
 		GUI.color = color;
